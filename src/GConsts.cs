@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public static class GConsts {
+
+	public static float PixelSnap = -1;
+
+}

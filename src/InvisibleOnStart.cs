@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class InvisibleOnStart : MonoBehaviour {
+    // Use this for initialization
+    void Start () {
+        GetComponent<Renderer>().enabled = false;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
