@@ -55,7 +55,7 @@ public class AIController : MonoBehaviour
     public float ObstacleCheckHeight = 5.0f;
 
     //Hit things
-    bool hitWall = false;
+    public bool hitWall = false;
     public bool WasHit = false;
     public Damager HitSource = null;
     public Character target = null;

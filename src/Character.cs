@@ -749,7 +749,7 @@ public class Character : ObjectBase
 			if (Weapon.AttackInProgress ())
 			{
 				//if they are currently attacking, attempt to get the attack that they are in the process of doing
-				ObjectBase.Attack InProgress = Weapon.CurrentAttack; 
+				AttackInfo InProgress = Weapon.CurrentAttack; 
 				// An attack that freezes movement blocks every action until it ends.
 				if (InProgress.FreezeMovement)
 				{

@@ -4,7 +4,7 @@ using Rewired;
 public class ShootForward : MonoBehaviour {
 	public string ShootButton = "Shoot";
 	public string ShootButton2 = "SecondaryFire";
-	private Player p;
+	private Rewired.Player p;
 	
 	public float PreviousHold = 0f;
 	

@@ -45,7 +45,7 @@ public class MultiCamera : CameraBase {
 	private Vector3 oldP = new Vector3();
 	private Vector3 OldLocation = new Vector3();
 	
-	private Player p;
+	private Rewired.Player p;
 	
 	private bool StartFollow = true;
 	

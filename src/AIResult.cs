@@ -1,0 +1,5 @@
+public enum AIResult {
+    SUCCESS,
+    FAILURE,
+    INPROGRESS
+}

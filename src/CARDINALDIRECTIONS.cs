@@ -1,0 +1,6 @@
+public enum CARDINALDIRECTIONS {
+	NORTH,
+	SOUTH,
+	EAST,
+	WEST
+}

@@ -1,0 +1,5 @@
+public enum DialogueTriggers {
+	NONE,
+	INCREASE_HEALTH,
+	STUN_ACHIEVEMENT
+}

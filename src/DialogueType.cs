@@ -1,0 +1,6 @@
+public enum DialogueType {
+	TEXT,
+	CHOICE,
+	SHOP,
+	END
+}

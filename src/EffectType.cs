@@ -1,0 +1,8 @@
+public enum EffectType
+{
+	SPEED_MULT,
+	DAMAGE_MULT,
+	HALLUCINATION,
+	POISON,
+	IMPROVED_FALL
+}

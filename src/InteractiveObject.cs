@@ -1,0 +1,54 @@
+using UnityEngine;
+
+/// <summary>
+/// Something the player can use. While a Character is in its trigger it offers itself every physics step;
+/// its open/used state is kept in PersistantObject.SaveData through level reloads.
+/// </summary>
+public class InteractiveObject : MonoBehaviour {
+	public string hoverText = string.Empty;
+	private int ID;
+
+	public virtual void Start() {
+	}
+
+	public virtual void Update() {
+	}
+
+	void OnTriggerEnter(Collider other) {
+		OnTriggerStay(other);
+	}
+
+	void OnTriggerStay(Collider other) {
+		Character c = other.GetComponentInParent<Character>();
+		if (c != null) {
+			c.OnInteractCollide(this);
+		}
+	}
+
+	public virtual void OnInteract(Character character) {
+		OnInteract();
+	}
+
+	public virtual void OnInteract() {
+		Debug.Log("Interact " + name);
+	}
+
+	public PersistantState GetPersistantOjbect() {
+		ObjectSaveData o = PersistantObject.SaveData.GetObjectData(GetID());
+		if (o == null) {
+			return PersistantState.DEFAULT;
+		}
+		return o.Flags[0] ? PersistantState.TRUE : PersistantState.FALSE;
+	}
+
+	public void SetPersistantOjbect(bool state) {
+		PersistantObject.GetData(GetID()).Flags[0] = state;
+	}
+
+	int GetID() {
+		if (ID == 0) {
+			ID = PersistantObject.MakeID(transform);
+		}
+		return ID;
+	}
+}

@@ -1,0 +1,9 @@
+public enum ItemPropertyType
+{
+	HEALTH,
+	ENERGY,
+	DAMAGE_MULT,
+	SPEED,
+	HALLUCINATIONS,
+	IMPROVED_FALL
+}

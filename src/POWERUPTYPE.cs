@@ -1,0 +1,7 @@
+public enum POWERUPTYPE
+{
+	HEALTH,
+	AMMO,
+	KEY,
+	MAX_HEALTH
+}

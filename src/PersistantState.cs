@@ -1,0 +1,8 @@
+/// <summary>
+/// Mirrors FLAGSTATE: DEFAULT means nothing was saved for the object.
+/// </summary>
+public enum PersistantState {
+	DEFAULT,
+	TRUE,
+	FALSE
+}

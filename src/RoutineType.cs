@@ -1,0 +1,6 @@
+public enum RoutineType {
+    SEQUENCE,
+    SELECTOR,
+    ITERATOR,
+    PARALELL
+}

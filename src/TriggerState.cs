@@ -1,0 +1,5 @@
+public enum TriggerState {
+    UNTRIGGERED,
+    TRIGGERING,
+    TRIGGERED
+}

@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.AI (NavMeshAgent): written from the game's calls, not the engine.
+// There is no navmesh: an agent with a destination walks straight to it over the ground plane (x and z) at speed.
+namespace UnityEngine.AI
+{
+    public class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, stoppingDistance;
+        public bool isStopped, updatePosition = true, updateRotation = true;
+        public Vector3 velocity;
+        public bool hasPath { get; private set; }
+        public bool pathPending { get { return false; } }
+        Vector3 dest;
+        public Vector3 destination { get { return hasPath ? dest : transform.position; } set { SetDestination(value); } }
+
+        static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
+        // Distance left to the destination; 0 without a path.
+        public float remainingDistance { get { return hasPath ? Flat(dest - transform.position).magnitude : 0; } }
+
+        public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
+        public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
+        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
+
+        // Called once a frame (after LateUpdate) by the stand-in's frame.
+        internal static void StandInStep()
+        {
+            foreach (var a in Object.StandInAll<NavMeshAgent>())
+            {
+                if (!a.enabled || !a.gameObject.activeInHierarchy || !a.hasPath || !a.updatePosition) continue;
+                Vector3 d = Flat(a.dest - a.transform.position);
+                float step = a.speed * Time.deltaTime;
+                if (a.isStopped || d.magnitude <= a.stoppingDistance || step <= 0) { a.velocity = Vector3.zero; continue; }
+                if (step > d.magnitude - a.stoppingDistance) step = d.magnitude - a.stoppingDistance;
+                a.transform.position += d.normalized * step;
+                a.velocity = d.normalized * a.speed;
+                if (a.updateRotation) a.transform.rotation = Quaternion.LookRotation(d);
+            }
+        }
+    }
+}
