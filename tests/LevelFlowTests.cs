@@ -7,8 +7,6 @@ public class LevelFlowTests
     public void SaveThenLoadRoundTripsCheckpointAndUnlockedLevels()
     {
         World.Reset();
-        GameManager.SaveSlot = 1;
-        GameManager.CheckpointActive = false;
         GameManager.LevelsUnlocked = 4;
         GameObject p = World.Make("Player", new Vector3(3, 1, -2));
         p.AddComponent<CharacterController>();

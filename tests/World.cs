@@ -13,6 +13,17 @@ public static class World
         string dir = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
         StandIn.PersistentDataPath = dir;
         StandIn.DataPath = dir;
+        // The game's own statics outlive a scene, as they do in Unity: each test starts from a fresh run.
+        GameManager.ResetGame();
+        GameManager.InMenu = GameManager.InDialogue = GameManager.InCutscene = GameManager.InShop = false;
+        GameManager.CheckpointActive = GameManager.PortalUsed = GameManager.SurvivalMode = false;
+        GameManager.VictoryTimer = -1;
+        GameManager.LevelsUnlocked = 0;
+        GameManager.SaveSlot = 0;
+        GameManager.flags = new bool[6];
+        GameManager.Coins = new bool[28];
+        GameManager.PlayerData = new CharacterData();
+        Player.instance = null;
         return dir;
     }
 
