@@ -142,6 +142,8 @@ public static class Program
         gun.DefaultSource = muzzle.transform;
         gun.GunAttachPoint = muzzle.transform;
         player.AddComponent<ShootForward>();
+        pc.DashEffect = Make("DashEffect", Vector3.zero, player.transform);
+        pc.DashEffect.SetActive(false);
         GameObject visual = Make("Visual", Vector3.zero, player.transform);
         visual.AddComponent<SpriteRenderer>();
         visual.AddComponent<Animator>();
@@ -196,6 +198,7 @@ public static class Program
         Gun turretGun = enemy.AddComponent<Gun>();
         turretGun.CurrentGun = Weapon("Turret gun", PlayerLayer);
         turretGun.CurrentAttack = turretGun.CurrentGun.Attack;
+        turretGun.DefaultSource = Make("Muzzle", new Vector3(0, 0.5f, 0.8f), enemy.transform).transform;
         enemy.AddComponent<StaticShooter>();
         enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
 

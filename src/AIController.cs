@@ -440,7 +440,8 @@ public class AIController : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns the free distance along direction, or -1 if the way is blocked.
+    /// Returns -1 if the way is clear; otherwise the distance to the blocker, or the probe length
+    /// where no ground is found.
     /// </summary>
     public float CheckObstacle(Vector3 direction)
     {
@@ -458,7 +459,7 @@ public class AIController : MonoBehaviour
             return -1;
         }
         // A vertical probe at the destination, ObstacleCheckHeight above and below. The move is
-        // allowed only when nothing in MovementBlockers is found there.
+        // allowed (-1) only when ground in MovementBlockers is found there.
         if (!Physics.Linecast(new Vector3(transform.position.x + direction.x, transform.position.y + ObstacleCheckHeight, transform.position.z + direction.z),
             new Vector3(transform.position.x + direction.x, transform.position.y - ObstacleCheckHeight, transform.position.z + direction.z), MovementBlockers.value))
         {

@@ -17,12 +17,12 @@ public class BehindTheShoulder : CameraBase
     public bool controlPlayer = true;
 	// Use this for initialization
 	void Start () {
-	
+		base.Start();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-
+        base.Update();
         Character player = Target.GetComponent<Character>();
 
 

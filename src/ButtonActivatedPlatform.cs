@@ -39,6 +39,7 @@ public class ButtonActivatedPlatform : MovingPlatform
                     Timer = 0;
                 }
                 Moving = false;
+                CurrentMovement = direction;
             }
             else
             {
@@ -73,7 +74,26 @@ public class ButtonActivatedPlatform : MovingPlatform
                     Timer = 5;
                 }
             }
+            else if (ReachedDestination)
+            {
+                // Left at the destination: the same countdown takes it back to waypoint 0.
+                Timer -= Time.deltaTime;
+                if (Timer <= 0)
+                {
+                    ReachedDestination = false;
+                    Moving = true;
+                    WaypointIndex = 0;
+                }
+            }
         }
+    }
+    void OnTriggerEnter(Collider other)
+    {
+        if ((ActivateLayers & (1 << other.gameObject.layer)) != 0) PlayerOnPlatform = true;
+    }
+    void OnTriggerExit(Collider other)
+    {
+        if ((ActivateLayers & (1 << other.gameObject.layer)) != 0) PlayerOnPlatform = false;
     }
     public override Vector3 GetCombinedMovement()
     {

@@ -37,7 +37,7 @@ public class CameraBase : MonoBehaviour
     public float FreezeTime = 0;
     public Transform InventoryScreen;
     public bool AngleLock = false;
-	void Update () {
+	protected void Update () {
 
 
         // Cutscenes cancel any freeze and restore normal time.
@@ -102,7 +102,7 @@ public class CameraBase : MonoBehaviour
     }
 
 	// Use this for initialization
-	void Start () {
+	protected void Start () {
         LevelMusic = GetComponent<AudioSource>().clip;
         transform.position = Target.position + Target.transform.forward * -FollowDistance;
 

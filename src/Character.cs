@@ -77,6 +77,7 @@ public class Character : ObjectBase
 
 	[HideInInspector]
 	public float JumpForceTimer;
+	private float HeldJumpForce;
 
 	public bool CAN_DOUBLE_JUMP;
 
@@ -327,7 +328,7 @@ public class Character : ObjectBase
         }
 
         if (hasGravity) {
-            verticalSpeed = verticalSpeed + (GetGravity() * Time.deltaTime);
+            verticalSpeed = Mathf.Min(verticalSpeed + (GetGravity() * Time.deltaTime), GetMaxVerticalSpeed());
         }
         // Positive verticalSpeed means moving downward, since the move below subtracts it along
         // up. While grounded, it is pinned to a constant downward push so the controller stays in
@@ -415,9 +416,10 @@ public class Character : ObjectBase
 
 		if (isGrounded)
 		{
-			// Coyote time is refilled on every grounded frame and only drains while airborne,
-			// which gives a short grace window after walking off a ledge.
+			// Coyote time (and the double jump) is refilled on every grounded frame and only drains
+			// while airborne, which gives a short grace window after walking off a ledge.
 			CoyoteTimer = CoyoteTime; 
+			doubleJumpUsed = false;
 		} else if(CoyoteTimer > 0)
 		{
 			CoyoteTimer -= Time.deltaTime; 
@@ -693,6 +695,7 @@ public class Character : ObjectBase
 			Vector3.Dot(hit.moveDirection.normalized, hit.normal) < 0) 
         {
 			wallNormal = hit.normal; 
+			againstWall = true;
             Vector3 HitnNormal = new Vector3(wallNormal.x, 0, wallNormal.z) * WalkMovement.magnitude;
             // Hitting a wall while moving downward pushes the character away from the wall instead
             // of calling HitWall.
@@ -910,6 +913,43 @@ public class Character : ObjectBase
 		verticalSpeed = speed; 
 	}
 
+	// Jump pressed (PlayerControl's "Jump", the AI's Jump action): from the ground or within
+	// CoyoteTime of leaving it; in the air against a wall, a wall jump pushed off it by
+	// wallJumpForwardForce; else the one double jump when CAN_DOUBLE_JUMP.
+	public virtual void StartJump()
+	{
+		bool air = !isGrounded && CoyoteTimer <= 0;
+		bool wall = air && againstWall && CanWallJump;
+		if (!canJump || (air && !wall && (!CAN_DOUBLE_JUMP || doubleJumpUsed)))
+			return;
+		HeldJumpForce = JumpForce;
+		JumpForceTimer = JUMP_FORCE_TIME;
+		if (wall)
+		{
+			WalkMovement = new Vector3(wallNormal.x, 0, wallNormal.z).normalized * wallJumpForwardForce;
+			againstWall = false;
+		}
+		else if (air)
+		{
+			doubleJumpUsed = true;
+			HeldJumpForce = doubleJumpForce;
+			JumpForceTimer = DOUBLE_JUMP_FORCE_TIME;
+		}
+		CoyoteTimer = 0;
+		verticalSpeed = -HeldJumpForce;
+	}
+
+	// Jump held: with variableJumpHeight the jump keeps its full upward speed for up to
+	// JUMP_FORCE_TIME (DOUBLE_JUMP_FORCE_TIME) frames, so a tap gives a low jump.
+	public virtual void HoldJump()
+	{
+		if (variableJumpHeight && JumpForceTimer > 0)
+		{
+			JumpForceTimer--;
+			verticalSpeed = -HeldJumpForce;
+		}
+	}
+
     public void OnInteractCollide(InteractiveObject interactive)
     {
 		// Interaction prompts are ignored while carrying something. onInteractive is cleared in
@@ -927,6 +967,7 @@ public class Character : ObjectBase
         {
             CurrentInteractive.OnInteract(this);
         }
+        else Throw();
     }
 		
     public virtual void ApplyItem(ItemBase item)
@@ -1033,6 +1074,12 @@ public class Character : ObjectBase
 	public void FindPath(Vector3 destination)
 	{
 		GetComponent<NavMeshAgent> ().SetDestination (destination); 
+	}
+
+	public void CancelPath()
+	{
+		if (GetComponent<NavMeshAgent> () != null)
+			GetComponent<NavMeshAgent> ().ResetPath (); 
 	}
 
 	public string GenerateStatusText()

@@ -49,9 +49,9 @@ public class CharacterData {
         i.Money = Money;
 
         WeaponSwitcher w =   c.gameObject.GetComponent<WeaponSwitcher>();
-        // Weapons are added to whatever the switcher already holds, so applying twice adds them
-        // twice.
-        foreach (var g in WeaponList)
+        // Weapons the switcher does not hold yet are added to it; a carried player already holds
+        // its own.
+        foreach (var g in WeaponList.FindAll(x => !w.WeaponList.Contains(x)))
         {
             w.AddWeapon(g);
             Debug.Log("Adding weapon "+g);

@@ -16,7 +16,7 @@ public class CreditsScreen : MonoBehaviour
 	public AudioSource audioSrc;
 	public float EndY;
 	private Rewired.Player p;
-	public string Scene = "Start Screen";
+	public string Scene = "StartScreen";
 	public float StartY = -2.5f;
 	public float SizeY = 2.5f;
 

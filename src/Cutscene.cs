@@ -75,7 +75,6 @@ public class Cutscene : MonoBehaviour {
 		OldFOV = Camera.main.fieldOfView;
 		OldFogDistance = RenderSettings.fogEndDistance;
 		StartShot(Shots[0]);
-		OldMusic = Camera.main.GetComponent<AudioSource>().clip;
 		Time.timeScale = 1.0f;
 		CurrentCutscene = this;
 	}
@@ -86,6 +85,7 @@ public class Cutscene : MonoBehaviour {
 		DialogueHolder = DialogueHandler.Instance;
 		DialoguePanel = DialogueHolder.UI.transform;
 		DialogueBox = DialogueHolder.DialogueBox;
+		OldMusic = Camera.main.GetComponent<AudioSource>().clip;
 		if(HasMusic)
 		{
 			if(IntroMusic != null)
@@ -109,6 +109,9 @@ public class Cutscene : MonoBehaviour {
 	}	
 	
 	void Update () {
+		// A skip leaves index past the last shot until the Destroy at the end of the frame.
+		if(index >= Shots.Count)
+			return;
 		if(p.GetButtonDown("Pause"))
 		{
 			DialogueHolder.OpenPauseMenu();
@@ -120,8 +123,10 @@ public class Cutscene : MonoBehaviour {
 			DialogueIndex = 0;
 			// The camera and actors are snapped to their end states first, so a skipped shot
 			// leaves the same result as one played through.
-			Camera.main.transform.position = Shots[index].cameraCommand.EndPosition;
-			Camera.main.transform.rotation = Shots[index].cameraCommand.EndDirection;
+			if(Shots[index].cameraCommand.MoveType == CameraCommandType.ABSOLUTE)
+				Camera.main.transform.position = Shots[index].cameraCommand.EndPosition;
+			if(Shots[index].cameraCommand.LookType == CameraCommandType.ABSOLUTE)
+				Camera.main.transform.rotation = Shots[index].cameraCommand.EndDirection;
 			foreach(CutsceneEvent c in Shots[index].CutsceneCommands)
 			{
 				if(c.command == CutsceneEventType.TELEPORT || c.command == CutsceneEventType.MOVE_IMMEDIATE || c.command == CutsceneEventType.DIRECT_MOVE)
@@ -441,7 +446,7 @@ public class Cutscene : MonoBehaviour {
 			RenderSettings.fogEndDistance = OldFogDistance;
 			if(HasMusic && OldMusic != Camera.main.GetComponent<AudioSource>().clip)
 			{
-				Camera.main.GetComponent<CameraBase>().RevertMusic();
+				Camera.main.GetComponent<CameraBase>().ChangeMusic(OldMusic, 1);
 			}
 		}
 	}

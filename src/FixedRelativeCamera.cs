@@ -9,7 +9,7 @@ public class FixedRelativeCamera : CameraBase
 
 	// Use this for initialization
 	void Start () {	
-       
+        base.Start();
 	}
     public Vector2 RelativeCenter = new Vector2(0,0);
     public Vector2 OldCenter;

@@ -18,6 +18,7 @@ public class FollowCamera : CameraBase
         // The offset is taken in world space at start but later applied along the camera's right
         // and up axes.
         offset = transform.position - Target.transform.position;
+        base.Start();
     }
 	void LateUpdate () {
 

@@ -115,11 +115,11 @@ public class GameManager : MonoBehaviour {
 
     void RoomStart(){
         if (PortalUsed) {
-            GameObject[] portals = GameObject.FindGameObjectsWithTag ("Door");
+            RoomPortal[] portals = FindObjectsOfType<RoomPortal> ();
             RoomPortal target= null;
             CurrentLevel = SceneManager.GetActiveScene ().buildIndex;
-            foreach (GameObject dp in portals) {
-                target = dp.GetComponent<RoomPortal> ();
+            foreach (RoomPortal dp in portals) {
+                target = dp;
                 // If no door matches, target is left as the last portal checked, so the player is
                 // placed there.
                 if (target.Index == TargetDoorIndex) {
@@ -128,7 +128,7 @@ public class GameManager : MonoBehaviour {
             }
 
             if (target != null) {
-                character = FindObjectOfType<Player> ().gameObject;
+                character = Player.instance.gameObject;
                 character.transform.position = target.TargetLocation.transform.position;
                 character.transform.LookAt (character.transform.position + target.TargetLocation.transform.forward);
                 character.SetActive (true);
@@ -263,6 +263,7 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Destroyed = true;
+            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -286,6 +287,7 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Flags[index] = f;
+            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -308,7 +310,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public static ObjectSaveData FindData(int ID){
-        return null;
+        return LevelManager.FindData(ID);
     }
 
     /// <summary>

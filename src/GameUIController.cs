@@ -70,15 +70,23 @@ public class GameUIController : MonoBehaviour {
 
         if (p.GetButtonDown("Pause")) {
             if (!GameManager.InMenu) {
-                PauseMenuObject.SetActive(true);
-                GameManager.InMenu = true;
-
                 // Pausing zeroes timeScale, so anything driven by Time.deltaTime stops until the
                 // toggle sets it back to 1.
-                Time.timeScale = 0;
+                OpenPauseMenu();
                 Camera.main.SendMessage("TurnOffFreezeTime");
             } else {
                 PauseMenuObject.SetActive(false);
+                GameManager.InMenu = false;
+                Time.timeScale = 1;
+                Camera.main.GetComponent<AudioSource>().UnPause();
+            }
+        }
+        // Opened and closed only here, so one press is read once (InventoryScreen is a child).
+        if (p.GetButtonDown(InventoryButton)) {
+            if (!GameManager.InMenu) {
+                OpenInventory();
+            } else if (InventoryPanelObject != null && InventoryPanelObject.activeSelf) {
+                InventoryPanelObject.SetActive(false);
                 GameManager.InMenu = false;
                 Time.timeScale = 1;
             }
@@ -89,9 +97,6 @@ public class GameUIController : MonoBehaviour {
             PromptBox.enabled = false;
         } else HoverTextTimer--;
     }
-	/// <summary>
-	/// Unlike the pause toggle in Update, this also pauses the camera's audio.
-	/// </summary>
 	public void OpenPauseMenu() {
 		PauseMenuObject.SetActive(true);
 		Camera.main.GetComponent<AudioSource>().Pause();

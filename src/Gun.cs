@@ -57,10 +57,17 @@ public class Gun : WeaponBase {
 	public override void HoldAttack(Vector3 direction) {
 		base.HoldAttack(direction);
 		
-		// Auto-fire guns call the direction overload without an index, so that call never goes
-		// through the index-based Attack below.
+		// Auto-fire guns call the direction overload without an index, which fires the primary attack.
 		if(CurrentGun.AutoFire)
 			Attack (direction);
+	}
+
+	public override void Attack(Vector3 direction){
+		Attack(direction, 0);
+	}
+
+	public override void Attack(Transform target){
+		Attack(target, 0);
 	}
 	
 	public virtual void Attack(Vector3 direction, int AttackIndex){

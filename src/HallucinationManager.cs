@@ -33,8 +33,13 @@ public class HallucinationManager : MonoBehaviour
     {
         SetHallucinationLevel(TestStart);
 	}
+    bool hallucinating;
     void Update()
     {
+        // The effects run while the level is above 0 and are put back once when it drops to 0.
+        if (HallucinationLevel > 0) UpdateHallucinations();
+        else if (hallucinating) ResetEffects();
+        hallucinating = HallucinationLevel > 0;
     }
     public void UpdateHallucinations()
     {

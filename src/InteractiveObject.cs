@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Something the player can use. While a Character is in its trigger it offers itself every physics step;
-/// its open/used state is kept in PersistantObject.SaveData through level reloads.
+/// its open/used state is kept in LevelManager's records through level reloads.
 /// </summary>
 public class InteractiveObject : MonoBehaviour {
 	public string hoverText = string.Empty;
@@ -34,15 +34,11 @@ public class InteractiveObject : MonoBehaviour {
 	}
 
 	public PersistantState GetPersistantOjbect() {
-		ObjectSaveData o = PersistantObject.SaveData.GetObjectData(GetID());
-		if (o == null) {
-			return PersistantState.DEFAULT;
-		}
-		return o.Flags[0] ? PersistantState.TRUE : PersistantState.FALSE;
+		return (PersistantState)LevelManager.GetFlag(GetID(), 0);
 	}
 
 	public void SetPersistantOjbect(bool state) {
-		PersistantObject.GetData(GetID()).Flags[0] = state;
+		LevelManager.SetFlag(GetID(), 0, state);
 	}
 
 	int GetID() {

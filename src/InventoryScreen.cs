@@ -49,12 +49,6 @@ public class InventoryScreen : MonoBehaviour {
                 ItemUsePanel.SetCurrent(1);
             }
         }
-
-        if (p.GetButtonDown("Inventory")) {
-            Time.timeScale = 1;
-            gameObject.SetActive(false);
-            GameManager.InMenu = false;
-        }
     }
 
     public void SetCurrent(int current) {

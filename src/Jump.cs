@@ -1,13 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Jumps once if grounded: a negative vertical speed moves up.
+/// Jumps once if grounded, through the character's own jump.
 /// </summary>
 public class Jump : Action {
     protected override AIResult Run() {
         Character c = controller.character;
         if(c.isGrounded) {
-            c.SetVerticalSpeed(-c.JumpForce);
+            c.StartJump();
         }
         return AIResult.SUCCESS;
     }

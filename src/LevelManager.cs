@@ -6,6 +6,7 @@ public class LevelManager : MonoBehaviour
 {
     private static LevelManager _instance;
     public static List<LevelData> Levels;
+    public static LevelSaveData SaveData = new LevelSaveData();
 
     public static int CurrentRoom;
     public static Vector2 CurrentMapLocation;
@@ -50,8 +51,6 @@ public class LevelManager : MonoBehaviour
 
     public static void SetDestroyed(int ID)
     {
-        // Flags are only written when FindData returns an existing record; a new ObjectSaveData is
-        // built but never stored, so the next lookup still returns null.
         ObjectSaveData o = FindData(ID);
         if(o != null)
         {
@@ -62,6 +61,7 @@ public class LevelManager : MonoBehaviour
             ObjectSaveData b = new ObjectSaveData();
             b.ObjectIndex = ID;
             b.Destroyed = true;
+            SaveData.Objects.Add(b);
         }
     }
     public static bool GetDestroyed(int ID)
@@ -86,6 +86,7 @@ public class LevelManager : MonoBehaviour
             ObjectSaveData b = new ObjectSaveData();
             b.ObjectIndex = ID;
             b.Flags[index] = f;
+            SaveData.Objects.Add(b);
         }
     }
     /// <summary>
@@ -109,10 +110,10 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Always returns null here, so GetDestroyed is always false and GetFlag is always DEFAULT.
+    /// Null when nothing was stored for this ID, so GetDestroyed is false and GetFlag is DEFAULT.
     /// </summary>
     public static ObjectSaveData FindData(int ID)
     {
-        return null;
+        return SaveData.GetObjectData(ID);
     }
 }

@@ -11,7 +11,18 @@ public class MenuNavigation : PanelController {
 	public PanelController Previous;
 	public string Axis = "UIVertical";
 	public string BackButton = "UICancel";
+	public Transform InfoPanel;
 	private Rewired.Player p;
+
+	// Each entry (an ItemButton) learns its index and where to send its description.
+	void Awake() {
+		for (int i = 0; i < Entries.Length; i++) {
+			Entries[i].SendMessage("SetIndex", i, SendMessageOptions.DontRequireReceiver);
+			if (InfoPanel != null) {
+				Entries[i].SendMessage("SetInfoPanel", InfoPanel, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+	}
 
 	void Update() {
 		if (!Active || !Rewired.ReInput.isReady || Entries.Length == 0) {

@@ -112,14 +112,13 @@ public class NPC : InteractiveObject {
 					// the node is current.
 					if(!GameManager.InShop)
 					{
-						DialogueHandler.Instance.gameObject.SendMessage("CreateShop",this);
+						Camera.main.SendMessage("CreateShop",Player.instance.gameObject);
 						GameManager.InShop = true;
 						GotoNode(CurrentNode.Next[Index].next);
 					}
 					break;
 				case DialogueType.END:
-					GameManager.InDialogue=false;
-					Time.timeScale=1;
+					EndDialogue();
 					break;
 			}
 		}
@@ -160,8 +159,7 @@ public class NPC : InteractiveObject {
 		Index = 0;
 
 		// Always starts from the first node in the tree, reading its first text line.
-		CurrentNode = dialogue.Nodes[0];
-		DialogueHandler.Instance.SetText(CurrentNode.Text[Index]);
+		GotoNode(dialogue.Nodes[0].ID);
 	}
 
 	private void GotoNode(int nextNode)

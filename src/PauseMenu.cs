@@ -28,11 +28,6 @@ public class PauseMenu : MonoBehaviour
             QuitButtonText.text = "Save and Quit";
             ResetToCheckpointButton.SetActive(false);
         }
-        if (Input.GetButtonDown("Pause"))
-        {
-            Input.ResetInputAxes();
-            Resume();
-        }
         if(GameManager.InCutscene)
         {
             SkipButton.SetActive(true);
@@ -47,6 +42,7 @@ public class PauseMenu : MonoBehaviour
         GameManager.InMenu = false;
         Time.timeScale = 1;
         gameObject.SetActive(false);
+        Camera.main.GetComponent<AudioSource>().UnPause();
     }
     public void ResetToCheckpoint()
     {
@@ -73,7 +69,7 @@ public class PauseMenu : MonoBehaviour
     {
         gameObject.SetActive(false);
         GameManager.InMenu = false;
-        GetComponent<EventSystem>().SetSelectedGameObject(ResumeButton.gameObject);
+        EventSystem.current.SetSelectedGameObject(ResumeButton.gameObject);
         Cutscene.CurrentCutscene.SkipCutscene();
         Camera.main.GetComponent<AudioSource>().Play();
         Time.timeScale = 1;

@@ -96,7 +96,7 @@ public class Player : Character {
 
 		if(other.tag == "Indoors")
 		{
-			Camera.main.SendMessage("SetDistance",16);
+			Camera.main.SendMessage("SetDistance",16f);
 		}
 		if(other.tag == "Swamp"){
 			InSwamp = true;

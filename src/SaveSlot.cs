@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using System.Xml.Serialization;
 
 public class SaveSlot : MonoBehaviour
 {
@@ -32,7 +32,7 @@ public class SaveSlot : MonoBehaviour
     {
         if(File.Exists(GameManager.GetSaveFileName(Slot)))//if the file for this slot exists
         {
-            BinaryFormatter bf = new BinaryFormatter();
+            XmlSerializer bf = new XmlSerializer(typeof(GameData));
             FileStream fs = File.Open(GameManager.GetSaveFileName(Slot), FileMode.Open);
             gd = (GameData)bf.Deserialize(fs);
             SlotEmpty = gd.Empty; //determine if the slot is empty from the save data
@@ -80,8 +80,7 @@ public class SaveSlot : MonoBehaviour
         GameManager.SaveSlot = Slot; //set the save slot to this slot
         if (!File.Exists(GameManager.GetSaveFileName(Slot))) //if the file does not exist
         {
-            FileStream fs = File.Create(GameManager.GetSaveFileName(Slot)); //create the file
-            fs.Close();
+            GameManager.SaveGameData(new GameData()); //create the file
         }
         GameManager.GoToLevel(StartLevel); //go to start level, level will manage loading game progress automatically
     }
@@ -95,8 +94,8 @@ public class SaveSlot : MonoBehaviour
     {
         gd.Empty = true; //empty save data
         SlotEmpty = true; //empty slot
-        BinaryFormatter bf = new BinaryFormatter();
-        FileStream fs = File.OpenWrite(GameManager.GetSaveFileName(Slot));
+        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        FileStream fs = File.Create(GameManager.GetSaveFileName(Slot));
         bf.Serialize(fs, gd); //overwrite the file
         fs.Close();
         UpdateUI();

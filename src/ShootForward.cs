@@ -43,7 +43,11 @@ public class ShootForward : MonoBehaviour {
 				
 			}else if (p.GetAxis(ShootButton) < .5f){
 				WaitForNewPress = false;
+				// Letting go ends a charge: it fires if charged, else it is cancelled.
+				if(PreviousHold > .5f && gameObject.GetComponent<Gun>().InTelegraph)
+					gameObject.GetComponent<Gun>().Release(0);
 			}
+			PreviousHold = p.GetAxis(ShootButton);
 		}
 	}
 }

@@ -41,6 +41,17 @@ public class WeaponBase : MonoBehaviour {
 	// Update is called once per frame
 	public virtual void Update () {
 		if(!GameManager.Paused()){
+			// The combo clock runs from the attack's start; a branch pressed inside its window
+			// cuts the attack short and starts its NextAttack.
+			if(AttackInProgress()){
+				CurrentAttack.ComboTimer += Time.deltaTime;
+				AttackInfo next = CheckCombo(CurrentAttack);
+				if(next != null){
+					InAttack = InTelegraph = false;
+					CooldownTimer = 0f;
+					SetCurrentAttack(next);
+				}
+			}
 			// The telegraph phase counts TelegraphTimer down; the frame it crosses zero plays the
 			// charge-finish sound and bursts 90 particles instead of the repeating charge sound.
 			if(InTelegraph){
@@ -219,6 +230,7 @@ public class WeaponBase : MonoBehaviour {
 	public virtual void SetCurrentAttack(AttackInfo attack){
 		if(!AttackInProgress()){
 			CurrentAttack = attack;
+			CurrentAttack.ComboTimer = 0f;
 			
 			if(CurrentAttack.TelegraphTimer > 0f){
 				if(!InTelegraph){
@@ -325,6 +337,9 @@ public class WeaponBase : MonoBehaviour {
 	}
 
 	public virtual bool BeginAttack(){
+		target = Player.instance;
+		attackTowardsTarget = true;
+		SetCurrentAttack(CurrentAttack);
 		return true;
 	}
 

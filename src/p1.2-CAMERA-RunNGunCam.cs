@@ -38,7 +38,7 @@ public class RunNGunCamera : CameraBase {
 
 	// Use this for initialization
 	void Start () {
-	
+		base.Start();
 	}
 	
 	// Update is called once per frame

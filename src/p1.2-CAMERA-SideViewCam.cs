@@ -26,12 +26,12 @@ public class SideView : CameraBase {
 
 	// Use this for initialization
 	void Start () {
-	
+		base.Start();
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		
+		base.Update();
 		Character character = Target.GetComponent<Character>();
 		
 		if(followPlayerRotation){

@@ -23,7 +23,10 @@ public static class World
         GameManager.flags = new bool[6];
         GameManager.Coins = new bool[28];
         GameManager.PlayerData = new CharacterData();
+        LevelManager.SaveData = new LevelSaveData();
         Player.instance = null;
+        HallucinationManager.HallucinationLevel = 0;
+        HallucinationManager.InMysteriousPlace = false;
         return dir;
     }
 

@@ -90,6 +90,7 @@ namespace UnityEngine
         internal override Vector3 WorldSize(Vector3 s) => Capsule(radius, height, s);
 
         // Moves by motion, y then x then z, stopping a skin short of non-trigger colliders outside its own hierarchy.
+        // A hit's moveDirection is that of the pass that made it, vertical or horizontal, as PhysX's controller reports.
         public CollisionFlags Move(Vector3 motion)
         {
             isGrounded = false;
@@ -100,7 +101,7 @@ namespace UnityEngine
                 if (!c.isTrigger && !Physics.Under(c.transform, transform)) others.Add(c);
             Box me = Box;
             Vector3 moved = Physics.Depenetrate(ref me, others);
-            var hits = new List<(Collider, Vector3)>();
+            var hits = new List<(Collider, Vector3, Vector3)>();
             var blockers = new List<Collider>();
             foreach (int ax in Physics.Axes)
             {
@@ -111,17 +112,17 @@ namespace UnityEngine
                 if (blockers.Count == 0) continue;
                 collisionFlags |= ax != 1 ? CollisionFlags.Sides : d < 0 ? CollisionFlags.Below : CollisionFlags.Above;
                 if (ax == 1 && d < 0) isGrounded = true;
-                foreach (var c in blockers) hits.Add((c, Box.Set(Vector3.zero, ax, d > 0 ? -1f : 1f)));
+                foreach (var c in blockers) hits.Add((c, Box.Set(Vector3.zero, ax, d > 0 ? -1f : 1f), ax == 1 ? new Vector3(0, Mathf.Sign(d), 0) : new Vector3(motion.x, 0, motion.z).normalized));
             }
             transform.position += moved;
             velocity = Time.deltaTime > 0 ? moved / Time.deltaTime : Vector3.zero;
-            foreach (var (c, n) in hits)
+            foreach (var (c, n, dir) in hits)
             {
                 if (c == null || this == null) continue;
                 gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit
                 {
                     controller = this, collider = c, point = c.Box.Clamp(me.Center), normal = n,
-                    moveDirection = motion.normalized, moveLength = moved.magnitude
+                    moveDirection = dir, moveLength = moved.magnitude
                 }, SendMessageOptions.DontRequireReceiver);
             }
             return collisionFlags;
