@@ -23,7 +23,7 @@ namespace Rewired
             List<Player> list = new List<Player>();
             public Player GetPlayer(int playerId)
             {
-                while (list.Count <= playerId) list.Add(new Player(list.Count, list.Count == 0 ? device : new StandInDevice()));
+                while (list.Count <= playerId) list.Add(new Player(list.Count == 0 ? device : new StandInDevice()));
                 return list[playerId];
             }
         }
@@ -33,14 +33,11 @@ namespace Rewired
     public class Player
     {
         StandInDevice d;
-        internal Player(int id, StandInDevice device) { this.id = id; d = device; }
-        public int id { get; private set; }
+        internal Player(StandInDevice device) { d = device; }
         public float GetAxis(string actionName) { return d.Get(actionName); }
-        public float GetAxisRaw(string actionName) { return d.Get(actionName); }
         public bool GetButton(string actionName) { return d.Get(actionName) > 0; }
         public bool GetButtonDown(string actionName) { return d.Down(actionName); }
         public bool GetButtonUp(string actionName) { return d.Up(actionName); }
-        public bool GetNegativeButton(string actionName) { return d.Get(actionName) < 0; }
         public bool GetNegativeButtonDown(string actionName) { return d.NegDown(actionName); }
     }
 }

@@ -14,7 +14,6 @@ namespace Steamworks
         static HashSet<string> achieved = new HashSet<string>();
         public static bool SetAchievement(string pchName) { achieved.Add(pchName); return true; }
         public static bool GetAchievement(string pchName, out bool pbAchieved) { pbAchieved = achieved.Contains(pchName); return true; }
-        public static bool StoreStats() { return true; }
         internal static void StandInReset() { achieved.Clear(); }
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.AI
         public bool isStopped, updatePosition = true, updateRotation = true;
         public Vector3 velocity;
         public bool hasPath { get; private set; }
-        public bool pathPending { get { return false; } }
         Vector3 dest;
         public Vector3 destination { get { return hasPath ? dest : transform.position; } set { SetDestination(value); } }
 
@@ -18,7 +17,6 @@ namespace UnityEngine.AI
 
         public bool SetDestination(Vector3 target) { dest = target; hasPath = true; return true; }
         public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
 
         // Called once a frame (after LateUpdate) by the stand-in's frame.
         internal static void StandInStep()

@@ -15,7 +15,6 @@ namespace UnityEngine
         public List<string> PlayedStates = new List<string>();
         public Dictionary<string, float> Floats = new Dictionary<string, float>();
         public Dictionary<string, int> Integers = new Dictionary<string, int>();
-        // Bools and triggers (a set trigger reads true until reset).
         public Dictionary<string, bool> Bools = new Dictionary<string, bool>();
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { CurrentState = stateName; PlayedStates.Add(stateName); }
@@ -24,11 +23,6 @@ namespace UnityEngine
         static T Get<T>(Dictionary<string, T> d, string n) { T v; d.TryGetValue(n, out v); return v; }
         public void SetFloat(string name, float value) { Floats[name] = value; }
         public float GetFloat(string name) { return Get(Floats, name); }
-        public void SetInteger(string name, int value) { Integers[name] = value; }
-        public int GetInteger(string name) { return Get(Integers, name); }
         public void SetBool(string name, bool value) { Bools[name] = value; }
-        public bool GetBool(string name) { return Get(Bools, name); }
-        public void SetTrigger(string name) { Bools[name] = true; }
-        public void ResetTrigger(string name) { Bools[name] = false; }
     }
 }

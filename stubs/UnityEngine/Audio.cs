@@ -43,23 +43,12 @@ namespace UnityEngine
         }
 
         public void Play() { PlayScheduled(Now); }
-        public void PlayDelayed(float delay) { PlayScheduled(Now + delay); }
         public void PlayScheduled(double time) { playing = true; paused = false; start = time; PlayCount++; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; OneShots.Add(clip); if (clip != null) oneShotEnd = System.Math.Max(oneShotEnd, Now + clip.length); }
         public void Stop() { playing = paused = false; oneShotEnd = 0; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
         public void UnPause() { if (paused) { paused = false; start += Now - pausedAt; } }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1); }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-        {
-            var go = new GameObject("One shot audio");
-            go.transform.position = position;
-            var s = go.AddComponent<AudioSource>();
-            s.clip = clip; s.volume = volume; s.Play();
-            Object.Destroy(go, clip != null ? clip.length : 0);
-        }
     }
 
     public class AudioListener : Behaviour
@@ -81,7 +70,6 @@ namespace UnityEngine.Audio
     {
         Dictionary<string, float> floats = new Dictionary<string, float>();
         Dictionary<string, Object> parts = new Dictionary<string, Object>();
-        public AudioMixerSnapshot CurrentSnapshot;
         public bool SetFloat(string name, float value) { floats[name] = value; return true; }
         public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
         T Part<T>(string name) where T : Object, new()
@@ -90,7 +78,6 @@ namespace UnityEngine.Audio
             if (!parts.TryGetValue(typeof(T).Name + name, out o)) parts[typeof(T).Name + name] = o = new T { name = name };
             return (T)o;
         }
-        public AudioMixerSnapshot FindSnapshot(string name) { var s = Part<AudioMixerSnapshot>(name); s.mixer = this; return s; }
         public AudioMixerGroup[] FindMatchingGroups(string subPath) { var g = Part<AudioMixerGroup>(subPath); g.mixer = this; return new[] { g }; }
     }
 
@@ -98,12 +85,5 @@ namespace UnityEngine.Audio
     {
         internal AudioMixer mixer;
         public AudioMixer audioMixer { get { return mixer ?? (mixer = new AudioMixer()); } }
-    }
-
-    public class AudioMixerSnapshot : Object
-    {
-        internal AudioMixer mixer;
-        public AudioMixer audioMixer { get { return mixer ?? (mixer = new AudioMixer()); } }
-        public void TransitionTo(float timeToReach) { audioMixer.CurrentSnapshot = this; }
     }
 }

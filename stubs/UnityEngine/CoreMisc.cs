@@ -19,7 +19,6 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
         public static float time => (float)t;
         public static float unscaledTime => (float)ut;
-        public static float realtimeSinceStartup => (float)ut;
         internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt * ts; t += deltaTime; ut += dt; frameCount++; }
         internal static void Reset() { t = ut = 0; ts = 1; deltaTime = unscaledDeltaTime = 0; fixedDeltaTime = 0.02f; frameCount = 0; }
     }
@@ -75,7 +74,6 @@ namespace UnityEngine
             if (StandIn.Echo) Console.WriteLine(pre + s);
         }
         public static void Log(object message) => Put(StandInLog, "", message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogWarning(object message) => Put(StandInWarnings, "Warning: ", message);
         public static void LogError(object message) => Put(StandInErrors, "Error: ", message);
         public static void LogException(Exception e) => Put(StandInErrors, "Error: ", e);
@@ -114,9 +112,5 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute(int minLines = 3, int maxLines = 3) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }

@@ -73,17 +73,14 @@ namespace UnityEngine
             c.Run();
             return c;
         }
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Coroutine.all.ToArray()) if (c.o == this && c.e == routine) c.Stop(); }
         public void StopAllCoroutines() { foreach (var c in Coroutine.all.ToArray()) if (c.o == this) c.Stop(); }
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float s; public WaitForSeconds(float seconds) { s = seconds; } }
-    public sealed class WaitForSecondsRealtime : YieldInstruction { internal float s; public WaitForSecondsRealtime(float time) { s = time; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    // A running coroutine. k: 0 = next frame, 1 = scaled time t, 2 = unscaled time t, 3 = end of frame, 4 = waits for another.
+    // A running coroutine. k: 0 = next frame, 1 = scaled time t, 3 = end of frame, 4 = waits for another.
     public sealed class Coroutine : YieldInstruction
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
@@ -125,7 +122,6 @@ namespace UnityEngine
                 }
                 if (y is Coroutine w2) { if (w2.done) k = 0; else { w2.waiters.Add(this); k = 4; } }
                 else if (y is WaitForSeconds s) { k = 1; t = Time.t + s.s; }
-                else if (y is WaitForSecondsRealtime r) { k = 2; t = Time.ut + r.s; }
                 else k = y is WaitForEndOfFrame ? 3 : 0;
                 return;
             }
@@ -136,7 +132,7 @@ namespace UnityEngine
             foreach (var c in all.ToArray())
             {
                 if (c.done) continue;
-                if (endOfFrame ? c.k == 3 : c.f < Time.frameCount && (c.k == 0 || c.k == 1 && Time.t >= c.t - 1e-6 || c.k == 2 && Time.ut >= c.t - 1e-6)) c.Run();
+                if (endOfFrame ? c.k == 3 : c.f < Time.frameCount && (c.k == 0 || c.k == 1 && Time.t >= c.t - 1e-6)) c.Run();
             }
         }
     }

@@ -15,7 +15,6 @@ namespace UnityEngine
         readonly int id = ++ids;
         string nm = "";
         public virtual string name { get => nm; set => nm = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => dead ? "null" : name + " (" + GetType().FullName + ")";
         public override bool Equals(object o) => o is Object b ? this == b : o is null && dead;
         public override int GetHashCode() => id;
@@ -30,7 +29,6 @@ namespace UnityEngine
 
         public static void Destroy(Object o) => Destroy(o, 0);
         public static void Destroy(Object o, float t) { if (o) StandIn.doomed.Add((o, Time.t + Math.Max(t, 0))); }
-        public static void DestroyImmediate(Object o) { if (o) StandIn.Kill(o); }
         public static void DontDestroyOnLoad(Object o)
         {
             var g = o as GameObject ?? (o as Component)?.go;
@@ -377,7 +375,6 @@ namespace UnityEngine
                 if (!dead && go is object && go.activeInHierarchy) { if (value) Wake(); else Sleep(); }
             }
         }
-        public bool isActiveAndEnabled => en && go is object && go.activeInHierarchy;
         internal void Wake()
         {
             if (!woke) { woke = true; MonoBehaviour.Call(this, "Awake"); }

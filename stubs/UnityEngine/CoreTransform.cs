@@ -31,15 +31,7 @@ namespace UnityEngine
         public int childCount => kids.Count;
         public Transform GetChild(int i) => kids[i];
         public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => par is null ? 0 : par.kids.IndexOf(this);
-        public void SetSiblingIndex(int i)
-        {
-            if (par is null) return;
-            par.kids.Remove(this);
-            par.kids.Insert(Mathf.Clamp(i, 0, par.kids.Count), this);
-        }
         public bool IsChildOf(Transform p) { for (var t = this; t is object; t = t.par) if (ReferenceEquals(t, p)) return true; return false; }
-        public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null, true); }
         public Transform Find(string n)
         {
             var t = this;
@@ -71,8 +63,6 @@ namespace UnityEngine
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
         public Vector3 TransformPoint(Vector3 p) { for (var t = this; t is object; t = t.par) p = t.lr * Vector3.Scale(p, t.ls) + t.lp; return p; }
         public Vector3 InverseTransformPoint(Vector3 p) { if (par is object) p = par.InverseTransformPoint(p); return Div(Quaternion.Inverse(lr) * (p - lp), ls); }
-        public Vector3 TransformVector(Vector3 v) { for (var t = this; t is object; t = t.par) v = t.lr * Vector3.Scale(v, t.ls); return v; }
-        public Vector3 InverseTransformVector(Vector3 v) { if (par is object) v = par.InverseTransformVector(v); return Div(Quaternion.Inverse(lr) * v, ls); }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
@@ -96,7 +86,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100), pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get => new Vector2(lp.x, lp.y); set => lp = new Vector3(value.x, value.y, lp.z); }
         public Rect rect
         {
             get

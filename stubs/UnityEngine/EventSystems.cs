@@ -25,13 +25,7 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        EventSystem es;
-        public BaseEventData(EventSystem eventSystem) { es = eventSystem; }
-        public GameObject selectedObject
-        {
-            get { return es != null ? es.currentSelectedGameObject : null; }
-            set { if (es != null) es.SetSelectedGameObject(value); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

@@ -14,7 +14,6 @@ namespace UnityEngine
         public bool Down(string a) { return Get(a) > 0 && !(Prev(a) > 0); }
         public bool Up(string a) { return !zeroed && !(Get(a) > 0) && Prev(a) > 0; }
         public bool NegDown(string a) { return Get(a) < 0 && !(Prev(a) < 0); }
-        public bool Any(bool down) { foreach (var k in now.Keys) if (down ? Down(k) || NegDown(k) : Get(k) != 0) return true; return false; }
         public void EndFrame() { prev = new Dictionary<string, float>(now); zeroed = false; }
         public void Reset() { now.Clear(); prev.Clear(); zeroed = false; }
     }
@@ -26,22 +25,10 @@ namespace UnityEngine
         public static void SetAxis(string axis, float value) { axes.Set(axis, value); }
         public static void SetButton(string button, bool down) { axes.Set(button, down ? 1 : 0); }
         public static void SetKey(KeyCode key, bool down) { keys.Set(key.ToString(), down ? 1 : 0); }
-        public static void SetMousePosition(Vector3 p) { mousePosition = p; }
 
         public static float GetAxis(string axisName) { return axes.Get(axisName); }
-        public static float GetAxisRaw(string axisName) { return axes.Get(axisName); }
-        public static bool GetButton(string buttonName) { return axes.Get(buttonName) > 0; }
         public static bool GetButtonDown(string buttonName) { return axes.Down(buttonName); }
-        public static bool GetButtonUp(string buttonName) { return axes.Up(buttonName); }
         public static bool GetKey(KeyCode key) { return keys.Get(key.ToString()) > 0; }
-        public static bool GetKeyDown(KeyCode key) { return keys.Down(key.ToString()); }
-        public static bool GetKeyUp(KeyCode key) { return keys.Up(key.ToString()); }
-        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static Vector3 mousePosition { get; private set; }
-        public static bool anyKey { get { return keys.Any(false) || axes.Any(false); } }
-        public static bool anyKeyDown { get { return keys.Any(true) || axes.Any(true); } }
 
         // All axes and buttons read 0 for the rest of this frame; what is held counts as held (not down) after it.
         public static void ResetInputAxes() { axes.zeroed = keys.zeroed = true; }
@@ -50,7 +37,7 @@ namespace UnityEngine
         {
             axes.EndFrame(); keys.EndFrame();
         }
-        internal static void StandInReset() { axes.Reset(); keys.Reset(); mousePosition = Vector3.zero; }
+        internal static void StandInReset() { axes.Reset(); keys.Reset(); }
     }
 
     public enum KeyCode

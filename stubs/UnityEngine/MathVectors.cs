@@ -90,8 +90,6 @@ namespace UnityEngine
             if (sq == 0 || (d >= 0 && sq <= d * d)) return t;
             return c + v / MathF.Sqrt(sq) * d;
         }
-        public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < float.Epsilon ? zero : n * (Dot(v, n) / s); }
-        public static Vector3 ProjectOnPlane(Vector3 v, Vector3 n) => v - Project(v, n);
         public static float Angle(Vector3 a, Vector3 b)
         {
             float d = MathF.Sqrt(a.sqrMagnitude * b.sqrMagnitude);

@@ -7,7 +7,6 @@ namespace UnityEngine
         public int EmittedCount;
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public bool isStopped { get { return !isPlaying && !isPaused; } }
         public void Play(bool withChildren = true) { isPlaying = true; isPaused = false; }
         public void Stop(bool withChildren = true) { isPlaying = isPaused = false; }
         public void Pause(bool withChildren = true) { if (isPlaying) { isPlaying = false; isPaused = true; } }

@@ -42,7 +42,6 @@ namespace UnityEngine
             }
         }
         public Bounds bounds { get { var b = Box; return new Bounds(b.Center, b.max - b.min); } }
-        public Vector3 ClosestPoint(Vector3 position) => Box.Clamp(position);
         internal virtual Vector3 LocalCenter => Vector3.zero;
         internal virtual Vector3 WorldSize(Vector3 s) => Vector3.zero;
         internal Box Box => new Box(transform.TransformPoint(LocalCenter), WorldSize(transform.lossyScale));

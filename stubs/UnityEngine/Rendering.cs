@@ -40,7 +40,7 @@ namespace UnityEngine
         }
     }
 
-    // Named properties: "_Color" (color), "_MainTex" (mainTexture) and its offset/scale.
+    // Named properties: "_Color" (color), "_MainTex" offset (mainTextureOffset).
     public class Material : Object
     {
         Dictionary<string, object> p = new Dictionary<string, object>();
@@ -52,19 +52,13 @@ namespace UnityEngine
 
         T Get<T>(string n, T d) { object v; return p.TryGetValue(n, out v) ? (T)v : d; }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
         public void SetColor(string name, Color value) { p[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetFloat(string name, float value) { p[name] = value; }
         public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetTexture(string name, Texture value) { p[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { p[name + "_ST.offset"] = value; }
         public Vector2 GetTextureOffset(string name) { return Get(name + "_ST.offset", Vector2.zero); }
-        public void SetTextureScale(string name, Vector2 value) { p[name + "_ST.scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST.scale", Vector2.one); }
     }
 
     // material/materials hand out copies this renderer owns (made on first read), as Unity does;
@@ -74,7 +68,6 @@ namespace UnityEngine
         Material[] m = { new Material { name = "Default-Material" } };
         public bool enabled = true;
         public int sortingOrder;
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 
         Material[] Own()
@@ -112,14 +105,11 @@ namespace UnityEngine
     {
         Vector3[] pts = { Vector3.zero, new Vector3(0, 0, 1) };
         public float startWidth = 1, endWidth = 1, widthMultiplier = 1;
-        public int positionCount { get { return pts.Length; } set { System.Array.Resize(ref pts, Mathf.Max(0, value)); } }
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= pts.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
             var r = (Vector3[])pts.Clone(); r[index] = position; pts = r;
         }
-        public Vector3 GetPosition(int index) { return pts[index]; }
-        public void SetPositions(Vector3[] positions) { pts = (Vector3[])positions.Clone(); }
     }
 
     public class TrailRenderer : Renderer
@@ -209,16 +199,5 @@ namespace UnityEngine
     public class Skybox : Behaviour
     {
         public Material material;
-    }
-
-    public static class Gizmos
-    {
-        public static Color color = Color.white;
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
     }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        public static int sceneCountInBuildSettings => StandIn.scenes.Count;
         public static Scene GetActiveScene() => new Scene { i = StandIn.active };
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {

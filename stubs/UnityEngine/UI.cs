@@ -35,7 +35,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -100,11 +99,6 @@ namespace UnityEngine.UI
                 v = n; onValueChanged.Invoke(n);
             }
         }
-        public float normalizedValue
-        {
-            get { return minValue == maxValue ? 0 : Mathf.InverseLerp(minValue, maxValue, value); }
-            set { this.value = Mathf.Lerp(minValue, maxValue, value); }
-        }
     }
 
     public class Dropdown : Selectable
@@ -134,9 +128,6 @@ namespace UnityEngine.UI
                 v = n; RefreshShownValue(); onValueChanged.Invoke(n);
             }
         }
-        public void AddOptions(List<string> texts) { foreach (var t in texts) options.Add(new OptionData(t)); RefreshShownValue(); }
-        public void AddOptions(List<OptionData> data) { options.AddRange(data); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
         public void RefreshShownValue() { if (captionText != null) captionText.text = v < options.Count ? options[v].text : ""; }
     }
 }
