@@ -263,7 +263,6 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Destroyed = true;
-            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -287,7 +286,6 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Flags[index] = f;
-            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -310,7 +308,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public static ObjectSaveData FindData(int ID){
-        return LevelManager.FindData(ID);
+        return null;
     }
 
     /// <summary>
