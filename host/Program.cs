@@ -43,7 +43,7 @@ public static class Program
                 case "hold": Rewired.ReInput.SetAxis(action, value); break;
                 case "release": Rewired.ReInput.SetAxis(action, 0); break;
                 case "press": Rewired.ReInput.SetButton(action, true); StandIn.Step(Frame); Rewired.ReInput.SetButton(action, false); break;
-                case "wait": StandIn.Run(float.Parse(action, CultureInfo.InvariantCulture), Frame); break;
+                case "wait" when float.TryParse(action, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds): StandIn.Run(seconds, Frame); break;
                 case "show": Show(); break;
                 case "quit": Show(); return 0;
                 default: Console.WriteLine("unknown command: " + line.Trim()); break;

@@ -989,9 +989,7 @@ public class Character : ObjectBase
 			HP.increase (powerUp.Amount); 
 			break;
 		case POWERUPTYPE.AMMO:
-			if (ammo.full ())
-				return false; 
-			ammo.increase (powerUp.Amount); 
+			GetComponent<Inventory> ().AddAmmo (AMMOTYPE.PISTOL, (int)powerUp.Amount); 
 			break; 
 		case POWERUPTYPE.KEY:
 			// The amount is used as the key slot index and must lie within the ten slots.

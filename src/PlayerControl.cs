@@ -28,7 +28,7 @@ public class PlayerControl : MonoBehaviour
 
 	void Update()
 	{
-		if (GameManager.Paused())
+		if (GameManager.Paused() || !character.enabled)
 			return;
 		Vector3 move = Vector3.ClampMagnitude(new Vector3(p.GetAxis(Horizontal), 0, p.GetAxis(Vertical)), 1);
 		if (character.CanAct())

@@ -325,14 +325,14 @@ public class InteractionTests
     {
         World.Reset();
         GameObject pot = Pot();
-        GameObject foe = Obj("Foe", 0, 4);
+        GameObject foe = Obj("Foe", 1, 4);   // beside the throw: the pot's reach grazes it, the pot flies on
         foe.layer = 9;
         foe.AddComponent<CharacterController>();
         Ui<Animator>("Visual", foe.transform);
         Character c = foe.AddComponent<Character>();
         Level(true, pot, foe);
         StandIn.Run(0.1f);
-        pl.ThrowForce = 1000;
+        pl.ThrowForce = 400;
         Assert.Equal("Pick Up", ui.PromptBox.text);
         Press("Interact");
         Assert.Equal(pl.GrabPoint.position, pot.transform.position);
@@ -340,7 +340,10 @@ public class InteractionTests
         Assert.Equal("Untagged", pot.tag);
         StandIn.Run(1f);
         Assert.True(c.HP.currentValue < 10);
+        Assert.Equal("Untagged", pot.tag);              // sliding on the open floor
+        StandIn.Run(2f);
         Assert.Equal("Interactive", pot.tag);
+        Assert.InRange(pot.transform.position.z, 6, 15);
         pl.transform.position = pot.transform.position - new Vector3(0, 0, 1);
         StandIn.Run(0.1f);
         Press("Interact");

@@ -237,7 +237,14 @@ public class PlayerTests
         Assert.Equal(0, p.HP.currentValue);
         Assert.Equal("Death", Anim(p).CurrentState);
         Assert.False(p.enabled);
-        StandIn.Run(3.2f, F);
+        Vector3 at = p.transform.position;
+        Rewired.ReInput.SetAxis("Move Horizontal", 1);
+        Press("Dash");
+        StandIn.Run(0.3f, F);
+        Rewired.ReInput.SetAxis("Move Horizontal", 0);
+        Assert.Equal("Death", Anim(p).CurrentState);
+        Assert.Equal(at, p.transform.position);
+        StandIn.Run(2.9f, F);
         Assert.True(p == null);
         Assert.Equal(10, Player.instance.GetComponent<Player>().HP.currentValue);
         Assert.Equal("Level", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -256,6 +263,9 @@ public class PlayerTests
     public void PowerUpsAreTakenOnlyWhenTheyHelp()
     {
         Player p = Start();
+        Inventory bag = p.gameObject.AddComponent<Inventory>();
+        bag.Ammo[(int)AMMOTYPE.PISTOL] = 10;
+        bag.UseAmmo(AMMOTYPE.PISTOL, 4);                 // as the gun spends it
         PowerUp[] ups = new PowerUp[4];
         for (int i = 0; i < 4; i++)
         {
@@ -265,8 +275,9 @@ public class PlayerTests
         }
         Rewired.ReInput.SetAxis("Move Horizontal", 1);
         StandIn.Run(1.5f, F);
-        Assert.True(ups[0] != null && ups[1] != null);   // full HP, full ammo
-        Assert.True(ups[2] == null && ups[3] == null);
+        Assert.True(ups[0] != null);                     // full HP
+        Assert.True(ups[1] == null && ups[2] == null && ups[3] == null);
+        Assert.Equal(9, p.GetAmmo(AMMOTYPE.PISTOL));
         Assert.Equal(1, p.keys[3]);
         Assert.Equal(13, p.HP.currentValue);
         Assert.Equal(13, p.HP.baseValue);
@@ -274,7 +285,7 @@ public class PlayerTests
         Rewired.ReInput.SetAxis("Move Horizontal", -1);
         StandIn.Run(1.5f, F);
         Assert.Equal(8, p.HP.currentValue);
-        Assert.True(ups[0] == null && ups[1] != null);
+        Assert.True(ups[0] == null);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public const int DefaultRaycastLayers = -5, AllLayers = -1;
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-        internal const float Skin = 0.005f, Touch = 0.01f;
+        internal const float Skin = 0.005f, Touch = 0.01f, Friction = 0.6f;
         internal static readonly int[] Axes = { 1, 0, 2 };
 
         class PairEq : IEqualityComparer<(Collider, Collider)>
@@ -160,13 +160,16 @@ namespace UnityEngine
                 if (has)
                 {
                     move = Depenetrate(ref me, others);
+                    bool resting = false;
                     foreach (int ax in Axes)
                     {
                         float d = Box.A(rb.velocity, ax) * dt;
                         if (d == 0) continue;
                         move = Box.Set(move, ax, Box.A(move, ax) + Sweep(ref me, ax, d, others, blockers));
-                        if (blockers.Count > 0) rb.velocity = Box.Set(rb.velocity, ax, 0f);
+                        if (blockers.Count > 0) { rb.velocity = Box.Set(rb.velocity, ax, 0f); resting |= ax == 1 && d < 0; }
                     }
+                    // Contact friction: a body resting on a collider loses horizontal speed at Friction times gravity until it stops.
+                    if (resting) rb.velocity -= Vector3.ClampMagnitude(new Vector3(rb.velocity.x, 0f, rb.velocity.z), Friction * gravity.magnitude * dt);
                 }
                 rb.transform.position += move;
             }
