@@ -3,14 +3,13 @@ using UnityEngine.EventSystems;
 
 /// <summary>
 /// A panel of entries moved through with the UI axis while active (down goes forward, both ends wrap).
-/// The back button, or OnBack, returns to the Previous panel.
+/// OnBack returns to the Previous panel.
 /// </summary>
 public class MenuNavigation : PanelController {
 	public GameObject[] Entries = new GameObject[0];
 	public int Current;
 	public PanelController Previous;
 	public string Axis = "UIVertical";
-	public string BackButton = "UICancel";
 	public Transform InfoPanel;
 	private Rewired.Player p;
 
@@ -36,9 +35,6 @@ public class MenuNavigation : PanelController {
 		}
 		if (p.GetButtonDown(Axis)) {
 			SetCurrent((Current + Entries.Length - 1) % Entries.Length);
-		}
-		if (p.GetButtonDown(BackButton)) {
-			OnBack();
 		}
 	}
 

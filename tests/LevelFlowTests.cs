@@ -10,21 +10,32 @@ public class LevelFlowTests
     public void SaveThenLoadRoundTripsCheckpointAndUnlockedLevels()
     {
         World.Reset();
+        Assert.False(GameManager.Load());   // nothing saved yet
+        for (int i = 0; i < 10; i++) StandIn.AddScene("L" + i, () => { });
+        StandIn.LoadScene("L9");
         GameManager.LevelsUnlocked = 4;
+        GameManager.Coins[2] = true;
         GameObject p = World.Make("Player", new Vector3(3, 1, -2));
         p.AddComponent<CharacterController>();
         p.AddComponent<Player>();   // Player.Awake saves at once
 
         GameManager.CheckpointActive = true;
-        GameManager.Save();
+        GameManager.LevelsUnlocked = 2;
+        GameManager.Save();         // never lowers the saved unlocks
         GameManager.CheckpointLocation = Vector3.zero;
         GameManager.LevelsUnlocked = 0;
         GameManager.CheckpointActive = false;
+        GameManager.Coins = new bool[28];
 
         Assert.True(GameManager.Load());
         Assert.Equal(new Vector3(3, 1, -2), GameManager.CheckpointLocation);
         Assert.Equal(4, GameManager.LevelsUnlocked);
         Assert.True(GameManager.CheckpointActive);
+        Assert.True(GameManager.Coins[2]);
+        Assert.Equal(9, GameManager.CurrentLevel);
+        GameManager.SaveGameData(new GameData());   // coins of another length
+        Assert.True(GameManager.Load());
+        Assert.True(GameManager.Coins[2]);
         Assert.Empty(Debug.StandInErrors);
     }
 
@@ -194,12 +205,11 @@ public class LevelFlowTests
     }
 
     [Fact]
-    public void UnlocksAndCoinsCountPastStartLevelAndSaveWithTheLevel()
+    public void UnlocksAndCoinsCountPastStartLevel()
     {
         World.Reset();
         for (int i = 0; i < 10; i++) StandIn.AddScene("L" + i, () => { });
         StandIn.LoadScene("L9");
-        Hero();
         GameManager.LevelsUnlocked = 4;
         GameManager.UnlockLevel();
         Assert.Equal(4, GameManager.LevelsUnlocked);
@@ -213,13 +223,6 @@ public class LevelFlowTests
         GameManager.Coins[0] = true;
         GameManager.SetCoin();
         Assert.True(Got("COINS"));
-        GameManager.Save();
-        GameManager.Coins = new bool[28];
-        GameManager.LevelsUnlocked = 9;
-        Assert.True(GameManager.Load());
-        Assert.True(GameManager.Coins[2]);
-        Assert.Equal(9, GameManager.CurrentLevel);
-        Assert.Equal(3, GameManager.LevelsUnlocked);
     }
 
     [Fact]
@@ -326,21 +329,6 @@ public class LevelFlowTests
         World.Make("End", Vector3.zero).AddComponent<EndGameAchievements>();
         StandIn.Step(0.02f);
         foreach (string id in new[] { "HALLUCINATE", "BOSS", "STUN", "HOW", "SURVIVAL" }) Assert.True(Got(id), id);
-    }
-
-    [Fact]
-    public void SaveNeverLowersSavedUnlocksAndLoadSkipsCoinsOfAnotherLength()
-    {
-        World.Reset();
-        Assert.False(GameManager.Load());
-        GameManager.SaveGameData(new GameData { LevelsUnlocked = 5 });
-        GameManager.Coins[3] = true;
-        Assert.True(GameManager.Load());
-        Assert.True(GameManager.Coins[3]);
-        GameManager.LevelsUnlocked = 2;
-        Hero();
-        GameManager.Load();
-        Assert.Equal(5, GameManager.LevelsUnlocked);
     }
 
     [Fact]

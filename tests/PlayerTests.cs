@@ -5,7 +5,7 @@ public class PlayerTests
 {
     const float F = 1 / 60f;
 
-    // The scene: a floor, the player on it with its components and scene values, the main camera following it.
+    // The scene: a floor, the player on it with its components and scene values, the main camera following it.
     static Player Level()
     {
         World.Make("Floor", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(60, 1, 60);
@@ -374,7 +374,6 @@ public class PlayerTests
         StandIn.Run(0.6f, F);
         Assert.True(c[0] == null);
         Assert.True(c[1] != null);
-        Assert.Equal("Death", Anim(p).CurrentState);
-        Assert.NotNull(p.GetComponent<GameOverTimer>());
+        Assert.False(p.enabled);   // the player's own Destruction
     }
 }

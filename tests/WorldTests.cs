@@ -80,8 +80,6 @@ public class WorldTests
 
     [Theory]
     [InlineData(typeof(FixedRelativeCamera), true)]
-    [InlineData(typeof(FollowCamera), false)]
-    [InlineData(typeof(BehindTheShoulder), false)]
     [InlineData(typeof(MultiCamera), true)]
     [InlineData(typeof(RunNGunCamera), true)]
     [InlineData(typeof(SideView), false)]

@@ -37,7 +37,6 @@ namespace Rewired
         public float GetAxis(string actionName) { return d.Get(actionName); }
         public bool GetButton(string actionName) { return d.Get(actionName) > 0; }
         public bool GetButtonDown(string actionName) { return d.Down(actionName); }
-        public bool GetButtonUp(string actionName) { return d.Up(actionName); }
         public bool GetNegativeButtonDown(string actionName) { return d.NegDown(actionName); }
     }
 }

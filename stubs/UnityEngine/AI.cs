@@ -4,8 +4,8 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance;
-        public bool isStopped, updatePosition = true, updateRotation = true;
+        public float speed = 3.5f;
+        public bool updatePosition = true;
         public Vector3 velocity;
         public bool hasPath { get; private set; }
         Vector3 dest;
@@ -26,11 +26,11 @@ namespace UnityEngine.AI
                 if (!a.enabled || !a.gameObject.activeInHierarchy || !a.hasPath || !a.updatePosition) continue;
                 Vector3 d = Flat(a.dest - a.transform.position);
                 float step = a.speed * Time.deltaTime;
-                if (a.isStopped || d.magnitude <= a.stoppingDistance || step <= 0) { a.velocity = Vector3.zero; continue; }
-                if (step > d.magnitude - a.stoppingDistance) step = d.magnitude - a.stoppingDistance;
+                if (d.magnitude <= 0 || step <= 0) { a.velocity = Vector3.zero; continue; }
+                if (step > d.magnitude) step = d.magnitude;
                 a.transform.position += d.normalized * step;
                 a.velocity = d.normalized * a.speed;
-                if (a.updateRotation) a.transform.rotation = Quaternion.LookRotation(d);
+                a.transform.rotation = Quaternion.LookRotation(d);
             }
         }
     }

@@ -4,17 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class RuntimeAnimatorController : Object { }
-
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1;
         public bool logWarnings = true;
         public string CurrentState;
         public List<string> PlayedStates = new List<string>();
         public Dictionary<string, float> Floats = new Dictionary<string, float>();
-        public Dictionary<string, int> Integers = new Dictionary<string, int>();
         public Dictionary<string, bool> Bools = new Dictionary<string, bool>();
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { CurrentState = stateName; PlayedStates.Add(stateName); }

@@ -20,12 +20,10 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public AudioMixerGroup outputAudioMixerGroup;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
+        public bool loop;
         public AudioClip LastOneShot;
         public List<AudioClip> OneShots = new List<AudioClip>();
-        public int PlayCount;
         bool playing, paused;
         double start, pausedAt, oneShotEnd;
 
@@ -43,7 +41,7 @@ namespace UnityEngine
         }
 
         public void Play() { PlayScheduled(Now); }
-        public void PlayScheduled(double time) { playing = true; paused = false; start = time; PlayCount++; }
+        public void PlayScheduled(double time) { playing = true; paused = false; start = time; }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; OneShots.Add(clip); if (clip != null) oneShotEnd = System.Math.Max(oneShotEnd, Now + clip.length); }
         public void Stop() { playing = paused = false; oneShotEnd = 0; }

@@ -66,7 +66,7 @@ namespace UnityEngine
             if (routine == null) throw new NullReferenceException("routine is null");
             if (go == null || !go.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("No coroutine started on '" + name + "': its object is not active.");
                 return null;
             }
             var c = new Coroutine(this, routine);

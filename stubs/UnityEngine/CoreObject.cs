@@ -33,7 +33,7 @@ namespace UnityEngine
         {
             var g = o as GameObject ?? (o as Component)?.go;
             if (!g) return;
-            if (g._t.par is object) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects."); return; }
+            if (g._t.par is object) { Debug.LogWarning("'" + g.name + "' has a parent, so it is not kept across scene loads: only a root object is."); return; }
             g.Keep(true);
         }
 
@@ -69,7 +69,7 @@ namespace UnityEngine
         // place: 0 = keep local values (world pose when there is no parent), 1 = at p/r, 2 = keep the original's world pose.
         static Object Clone(Object o, Transform parent, int place, Vector3 p, Quaternion r)
         {
-            if (!o) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (!o) throw new ArgumentException("Instantiate was given no object to copy.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var src = o as GameObject ?? (o as Component)?.go;
             if (src is null)
@@ -331,12 +331,10 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
+        public static GameObject FindGameObjectWithTag(string tag)
         {
-            var l = new List<GameObject>();
-            foreach (var g in All<GameObject>(true)) if (g.tg == tag) l.Add(g);
-            return l.ToArray();
+            foreach (var g in All<GameObject>(true)) if (g.tg == tag) return g;
+            return null;
         }
     }
 

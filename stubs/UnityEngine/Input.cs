@@ -7,15 +7,13 @@ namespace UnityEngine
     internal class StandInDevice
     {
         Dictionary<string, float> now = new Dictionary<string, float>(), prev = new Dictionary<string, float>();
-        internal bool zeroed;
         public void Set(string a, float v) { now[a] = v; }
-        public float Get(string a) { float v; return !zeroed && now.TryGetValue(a, out v) ? v : 0; }
+        public float Get(string a) { float v; return now.TryGetValue(a, out v) ? v : 0; }
         float Prev(string a) { float v; return prev.TryGetValue(a, out v) ? v : 0; }
         public bool Down(string a) { return Get(a) > 0 && !(Prev(a) > 0); }
-        public bool Up(string a) { return !zeroed && !(Get(a) > 0) && Prev(a) > 0; }
         public bool NegDown(string a) { return Get(a) < 0 && !(Prev(a) < 0); }
-        public void EndFrame() { prev = new Dictionary<string, float>(now); zeroed = false; }
-        public void Reset() { now.Clear(); prev.Clear(); zeroed = false; }
+        public void EndFrame() { prev = new Dictionary<string, float>(now); }
+        public void Reset() { now.Clear(); prev.Clear(); }
     }
 
     public static class Input
@@ -29,9 +27,6 @@ namespace UnityEngine
         public static float GetAxis(string axisName) { return axes.Get(axisName); }
         public static bool GetButtonDown(string buttonName) { return axes.Down(buttonName); }
         public static bool GetKey(KeyCode key) { return keys.Get(key.ToString()) > 0; }
-
-        // All axes and buttons read 0 for the rest of this frame; what is held counts as held (not down) after it.
-        public static void ResetInputAxes() { axes.zeroed = keys.zeroed = true; }
 
         internal static void StandInEndFrame()
         {

@@ -62,22 +62,6 @@ namespace UnityEngine
         internal override Vector3 WorldSize(Vector3 s) => new Vector3(size.x * s.x, size.y * s.y, size.z * s.z);
     }
 
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 WorldSize(Vector3 s) { float d = 2f * radius * Mathf.Max(MaxAbs(s.x, s.y), Mathf.Abs(s.z)); return new Vector3(d, d, d); }
-    }
-
-    public class CapsuleCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f, height = 2f;
-        internal override Vector3 LocalCenter => center;
-        internal override Vector3 WorldSize(Vector3 s) => Capsule(radius, height, s);
-    }
-
     public class CharacterController : Collider
     {
         public Vector3 center;
@@ -89,7 +73,8 @@ namespace UnityEngine
         internal override Vector3 WorldSize(Vector3 s) => Capsule(radius, height, s);
 
         // Moves by motion, y then x then z, stopping a skin short of non-trigger colliders outside its own hierarchy.
-        // A hit's moveDirection is that of the pass that made it, vertical or horizontal, as PhysX's controller reports.
+        // A hit's moveDirection is that of the blocked pass: straight down or up for a floor or ceiling, the level part of
+        // the motion for a side. So a side hit never reads as a fall: Character sends HitWall for it, Player pushes a block.
         public CollisionFlags Move(Vector3 motion)
         {
             isGrounded = false;

@@ -1,10 +1,9 @@
-// Stand-in for Unity's rendering types (Camera, renderers, Material, Shader, textures, Sprite, RenderSettings, Light, Gizmos): written from the game's calls, not the engine.
+// Stand-in for Unity's rendering types (Camera, renderers, Material, Shader, textures, Sprite, RenderSettings): written from the game's calls, not the engine.
 // Nothing is drawn; values are kept and textures hold real pixels.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
     public enum FilterMode { Point, Bilinear, Trilinear }
     public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
@@ -24,9 +23,6 @@ namespace UnityEngine
         }
         public float fieldOfView = 60, orthographicSize = 5, depth;
         public bool orthographic;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public int cullingMask = -1;
     }
 
     public class Shader : Object
@@ -92,7 +88,6 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
 
     public class SpriteRenderer : Renderer
     {
@@ -107,7 +102,7 @@ namespace UnityEngine
         public float startWidth = 1, endWidth = 1, widthMultiplier = 1;
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= pts.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; }
+            if (index < 0 || index >= pts.Length) { Debug.LogError("The line has no point " + index + "; it has " + pts.Length + "."); return; }
             var r = (Vector3[])pts.Clone(); r[index] = position; pts = r;
         }
     }
@@ -188,16 +183,5 @@ namespace UnityEngine
             // The other engine-wide values REST keeps go back to their defaults too.
             AudioListener.volume = 1; AudioListener.pause = false; UnityEngine.EventSystems.EventSystem.current = null;
         }
-    }
-
-    public class Light : Behaviour
-    {
-        public Color color = Color.white;
-        public float intensity = 1, range = 10;
-    }
-
-    public class Skybox : Behaviour
-    {
-        public Material material;
     }
 }

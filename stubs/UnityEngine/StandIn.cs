@@ -11,7 +11,7 @@ namespace UnityEngine
         internal static readonly List<(Object o, double t)> doomed = new List<(Object, double)>();
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static int active = -1, pending = -1;
-        internal static bool loading, additive;
+        internal static bool loading;
         static string pdp, dp;
 
         // Prefabs: GameObjects made while MakingPrefab is true (or inside Prefab(...)) are assets, not scene objects: they get
@@ -47,7 +47,7 @@ namespace UnityEngine
             Coroutine.all.Clear();
             scenes.Clear();
             active = pending = -1;
-            loading = additive = Quitted = MakingPrefab = false;
+            loading = Quitted = MakingPrefab = false;
             Time.Reset();
             Debug.Reset();
             Screen.Reset();
@@ -119,7 +119,7 @@ namespace UnityEngine
                 }
                 g._t.par?.kids.Remove(g._t);
             }
-            else if (o is Transform t) Debug.LogError("Can't destroy Transform component of '" + t.name + "'. If you want to destroy the game object, please call 'Destroy' on the game object instead.");
+            else if (o is Transform t) Debug.LogError("A Transform is not destroyed on its own; destroy the object '" + t.name + "' instead.");
             else if (o is Component c)
             {
                 if (c is Behaviour b) { b.Sleep(); if (b.woke) MonoBehaviour.Call(b, "OnDestroy"); }
@@ -137,11 +137,8 @@ namespace UnityEngine
             loading = true;
             try
             {
-                if (!additive)
-                {
-                    foreach (var g in objs.ToArray()) if (!g.dead && !g.asset && !g.keep && g._t.par is null) Kill(g);
-                    active = i;
-                }
+                foreach (var g in objs.ToArray()) if (!g.dead && !g.asset && !g.keep && g._t.par is null) Kill(g);
+                active = i;
                 scenes[i].build();
             }
             catch (Exception x) { Debug.LogException(x); }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI (Canvas, UnityEngine.UI widgets, Font, text enums): written from the game's calls, not the engine.
+// Stand-in for Unity's UI (Canvas, UnityEngine.UI widgets, text enums): written from the game's calls, not the engine.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
     public class Canvas : Behaviour
@@ -15,18 +14,6 @@ namespace UnityEngine
         public RenderMode renderMode;
         public Camera worldCamera;
         public int sortingOrder;
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
-    }
-
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
     }
 }
 
@@ -42,9 +29,7 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public string text = "";
-        public Font font;
         public int fontSize = 14;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
     }
 
@@ -79,26 +64,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool on;
         public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
-    }
-
-    public class Slider : Selectable
-    {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue, maxValue = 1;
-        public bool wholeNumbers;
-        float v;
-        public float value
-        {
-            get { return v; }
-            set
-            {
-                float n = Mathf.Clamp(value, Mathf.Min(minValue, maxValue), Mathf.Max(minValue, maxValue));
-                if (wholeNumbers) n = Mathf.Round(n);
-                if (n == v) return;
-                v = n; onValueChanged.Invoke(n);
-            }
-        }
     }
 
     public class Dropdown : Selectable
