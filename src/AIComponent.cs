@@ -12,6 +12,7 @@ public class AIComponent {
     public AIComponent() { }
     public AIComponent(AIController controller,AIComponent parent) {
         this.controller = controller;
+        this.parent = parent;
     }
     public virtual AIComponent Add(AIComponent component) {
         return this;
@@ -63,6 +64,8 @@ public class AIComponent {
         if(parallelActions.Count > 0) {
             foreach(AIComponent c in parallelActions) {
                 c.Initialize();
+                // Marked as running so its own Execute this tick does not initialize it again.
+                c.inProgress = true;
                 c.parent = this;
                 c.controller = controller;
             }
@@ -101,6 +104,11 @@ public class AIComponent {
             return r;
         }
         else {
+            // Failing conditions end a run in progress, so a later run starts with Initialize.
+            if(inProgress) {
+                inProgress = false;
+                End();
+            }
             return AIResult.FAILURE;
         }
 

@@ -152,9 +152,9 @@ public class AIController : MonoBehaviour
             Debug.LogWarning("Trying to pathfind with no nav mesh agent attached to " + gameObject.name);
             return;
         }
-        // NavMeshAgent.remainingDistance can read 0 before a path is computed, so this can report
-        // arrival straight after a destination is set.
-        if (GetComponent<NavMeshAgent>().remainingDistance < 0.5f)
+        // NavMeshAgent.remainingDistance can read 0 before a path is computed, so arrival is only
+        // checked once the path is no longer pending.
+        if (!GetComponent<NavMeshAgent>().pathPending && GetComponent<NavMeshAgent>().remainingDistance < 0.5f)
         {
 
 

@@ -47,7 +47,7 @@ public class Routine : AIComponent {
             }
         }
     }
-    // A child stopped by its conditions keeps its run; this makes its next visit start fresh.
+    // A child left mid-run by the routine keeps its run; this makes its next visit start fresh.
     static void Halt(AIComponent c) {
         if(!c.inProgress) {
             return;

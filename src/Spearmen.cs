@@ -57,10 +57,8 @@ public class Spearmen : AIController
 
         //Charge
         ChargeAttackContainer.Add(new WaitUntilStopped());        
-        // String literals are used here, not AttackTelegraphAnim and AttackAnim, so editing those
-        // fields changes nothing.
-        ChargeAttackContainer.Add(new SetAnimation(0.3f, "SpearTelegraph"));
-        ChargeAttackContainer.Add(new SetAnimation(0.01f, "SpearAttack"));
+        ChargeAttackContainer.Add(new SetAnimation(0.3f, AttackTelegraphAnim));
+        ChargeAttackContainer.Add(new SetAnimation(0.01f, AttackAnim));
         Routine TurnAndChargeAction = new Routine(RoutineType.PARALELL);
         // Charge runs for ChargeTime, turning at TurnRate while driving forward at 100.
         ChargeAttackContainer.Add(TurnAndChargeAction, new TimerCondition(ChargeTime));

@@ -3,7 +3,7 @@ public class Strafe : Action {
     private Vector3 direction;
     private Transform target;
     private bool FaceMovement;
-    private float ObstacleCheckDistance = 10;
+    private float ObstacleCheckDistance = 4;
     private float SpeedModifier = 1;
     /// <summary>
     /// Strafes for the given seconds; each overload only adds optional speed, facing and
@@ -37,9 +37,9 @@ public class Strafe : Action {
         if(FaceMovement) {
             controller.transform.LookAt(controller.transform.position + controller.GetComponent<Character>().WalkMovement);
         }
-        // Looks four units ahead at start and reverses if that side is blocked, so the strafe
-        // begins toward open space.
-        if(controller.CheckObstacle(direction * 4) != -1) { 
+        // Looks ObstacleCheckDistance ahead at start (four units unless set) and reverses if that
+        // side is blocked, so the strafe begins toward open space.
+        if(controller.CheckObstacle(direction * ObstacleCheckDistance) != -1) { 
             direction = new Vector3(-direction.x,0,0);
         }
         return AIResult.SUCCESS;

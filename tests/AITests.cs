@@ -164,6 +164,42 @@ public class AITests
         Assert.True(An.PlayedStates.Count >= 3); // played anew on each visit, not resumed mid-run
     }
 
+    [Fact]
+    public void AParallelActionStartsOnceAndFailingConditionsEndARun()
+    {
+        TreeAI.Build = root =>
+        {
+            Routine r = new Routine(RoutineType.PARALELL);
+            root.Add(r);
+            r.Add(new SetAnimation(1, "X"), new ConditionTrigger(TriggerState.UNTRIGGERED));
+            r.Add(new DebugMessage("a").AddParallelAction(new DebugMessage("b").AddSoundEffect(Shot)));
+        };
+        var ai = E<TreeAI>(new Vector3(0, 1, 12));
+        Go(ai, 1 / 60f);
+        Assert.Equal(1, Shots(ai)); // the parallel action's sound, once
+        ai.State = TriggerState.TRIGGERED; // cuts X off mid-run
+        StandIn.Run(2 / 60f);
+        ai.State = TriggerState.UNTRIGGERED;
+        StandIn.Run(2 / 60f);
+        Assert.Equal(2, An.PlayedStates.Count(s => s == "X")); // started again, not resumed
+    }
+
+    [Fact]
+    public void PathfindingReportsArrivalOnlyOnceThePathIsComputed()
+    {
+        TreeAI.Build = root => { };
+        var ai = E<TreeAI>(new Vector3(0, 1, 12));
+        var agent = ai.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+        Go(ai, 1 / 60f);
+        agent.SetDestination(new Vector3(0, 1, 20));
+        ai.CurrentlyPathfinding = true;
+        StandIn.Run(2 / 60f);
+        Assert.True(ai.CurrentlyPathfinding);
+        agent.SetDestination(ai.transform.position);
+        StandIn.Run(2 / 60f);
+        Assert.False(ai.CurrentlyPathfinding);
+    }
+
     // ---- Job 2: each enemy kind in a scene with the player (at the origin) ----
 
     [Fact]
