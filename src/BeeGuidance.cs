@@ -42,7 +42,7 @@ public class BeeGuidance : ObjectBase
 				if(Mathf.Floor(loopTimer * 60) % 5 == 0)
 					currentUp = transform.up + transform.forward;
 				
-				transform.rotation = transform.rotation * Quaternion.AngleAxis(190 * Time.deltaTime, transform.right);
+				transform.rotation = transform.rotation * Quaternion.AngleAxis(190 * Time.deltaTime, Vector3.right);
 				
 				
 				// Loops keep a floor of 10 speed while friction bleeds speed off.

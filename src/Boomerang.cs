@@ -28,8 +28,10 @@ public class Boomerang : Damager
 		if (homingTimer > 0) {
 			homingTimer -= Time.deltaTime;
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(target.position - transform.position, transform.up), rotationSpeed * Time.deltaTime);
+		}else if(Source == null){
+			// The thrower is gone, so there is nothing to come back to.
+			UnityEngine.Object.Destroy(this.gameObject);
 		}else{
-			// Source must still exist at this point; a destroyed Source makes this line fail.
 			transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(Source.transform.position - transform.position, transform.up), rotationSpeed * Time.deltaTime);
 			
 			if(Vector3.Distance(transform.position, Source.transform.position) < 2){

@@ -356,22 +356,16 @@ public class Character : ObjectBase
 				UpdateDash();
 			}
 		}
-        // previous is read from againstWall right here, so previous and againstWall are always
-        // equal at this point. This branch therefore never runs as written.
+        // previous is read before the move, whose wall hits set againstWall, so the fall speed is
+        // reset on the frame an airborne character first touches a wall.
         bool previous = againstWall; 
-        if (!previous && againstWall && !isGrounded)
-        {
-            SetVerticalSpeed(0);
-        }
 
 		//use any movement envelopes 
 		if (Envelopes.Count > 0) {
 			// The loop walks backwards so that RemoveAt(i) does not shift the entries still to be
-			// visited. UpdateEnvelope runs twice per frame, and only the second result decides
-			// removal, so each envelope advances two steps per frame.
+			// visited.
 			for (int i = Envelopes.Count - 1; i >= 0; i--) {
 				CurrentMovement += Envelopes [i].GetDirection () * Time.deltaTime; 
-				Envelopes [i].UpdateEnvelope ();
 				if (!Envelopes [i].UpdateEnvelope ()) {
 					Envelopes.RemoveAt (i); 		
 				}
@@ -388,6 +382,10 @@ public class Character : ObjectBase
 		// The speed multiplier scales horizontal motion only. Vertical motion is applied
 		// separately along up, with its sign flipped.
 		controller.Move (CurrentMovement * GetSpeedMult() + transform.up * -verticalSpeed * Time.deltaTime);
+        if (!previous && againstWall && !isGrounded)
+        {
+            SetVerticalSpeed(0);
+        }
 
 		// A negative FootstepTimer disables footsteps. Setting it to -1 below is overwritten
 		// straight away by FootstepRate, so footsteps keep their timer even when there is no clip

@@ -64,10 +64,9 @@ public class ConvertEnergyToAmmo : MonoBehaviour {
 					Instantiate(Effect, transform.position, Quaternion.identity);
 				}
 				
-				// The reservoir is never drained, so once it passes ConversionRate, every frame
-				// the button stays held spends energy and adds one ammo.
+				// Each ConversionRate seconds of holding spends ConversionRate energy for one ammo.
 				if(EnergyResevoir > ConversionRate){
-					
+					EnergyResevoir -= ConversionRate;
 					EnergyBar.instance.transform.parent.gameObject.SendMessage("Shake", .3f);
 					player.Energy.decrease(ConversionRate);
 					inv.AddAmmo(AMMOTYPE.PISTOL, 1);

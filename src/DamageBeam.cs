@@ -42,12 +42,12 @@ public class DamageBeam : Damager
 		}
 		
 		WOCounter += Time.deltaTime * WidthOscilationRate;
-		// Keeps the counter in 0..1 so the sine phase stays small; the width swings by up to 1
-		// around DefaultWidth.
+		// Keeps the counter in 0..1, one sine period; the width swings by up to
+		// WidthOscilationMag around DefaultWidth.
 		if (WOCounter > 1)
 			WOCounter--;
 		
-		LineWidth = DefaultWidth + Mathf.Sin (WOCounter * WidthOscilationMag * Mathf.PI * 2) * 1;
+		LineWidth = DefaultWidth + Mathf.Sin (WOCounter * Mathf.PI * 2) * WidthOscilationMag;
 			
 		RaycastHit hit = new RaycastHit();
 		Physics.Raycast(locationSource.transform.position, locationSource.transform.forward, out hit, Range, damageLayers.value);

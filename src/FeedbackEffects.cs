@@ -108,8 +108,8 @@ public class FeedbackEffects : MonoBehaviour {
 			// originals for 0.1s.
 			if(Mathf.FloorToInt(FlashTime*FlashingRate)%2 ==0)
 			{
-				Material[] newMaterials = new Material[mainRenderer.materials.Length];
-				for(int x = 0; x < mainRenderer.materials.Length;x+=1)
+				Material[] newMaterials = new Material[OldMaterials.Length];
+				for(int x = 0; x < newMaterials.Length;x+=1)
 				{
 					newMaterials[x] = flashMaterial;
 				}

@@ -62,10 +62,13 @@ public class Projectile : Damager {
 				if (closestObject.gameObject.GetComponent<CharacterController>() != null) {
 					tempPosition = closestObject.position + closestObject.GetComponent<CharacterController>().center;
 				}
-				VisualObject.transform.rotation = Quaternion.RotateTowards (VisualObject.transform.rotation,
+				// Without a visual object the turn starts from the flight direction.
+				Quaternion facing = Quaternion.RotateTowards (VisualObject != null ? VisualObject.transform.rotation : Quaternion.LookRotation (Trajectory),
 					Quaternion.LookRotation (tempPosition - transform.position, transform.up),
 					HomingSpeed * Time.deltaTime);
-				Trajectory = VisualObject.transform.forward * Trajectory.magnitude;
+				if (VisualObject != null)
+					VisualObject.transform.rotation = facing;
+				Trajectory = facing * Vector3.forward * Trajectory.magnitude;
 			}
 
 			if (HomingDecayRate > 0f) 

@@ -61,7 +61,7 @@ public class WeaponBase : MonoBehaviour {
 						if(audioSource != null)
 							audioSource.PlayOneShot(CurrentAttack.ChargeFinishSound);
 
-						if(CurrentAttack.TelegraphObject.GetComponent<ParticleSystem>() != null){
+						if(CurrentAttack.TelegraphObject != null && CurrentAttack.TelegraphObject.GetComponent<ParticleSystem>() != null){
 							CurrentAttack.TelegraphObject.GetComponent<ParticleSystem>().Emit(90);
 						}
 					}else{
@@ -136,7 +136,7 @@ public class WeaponBase : MonoBehaviour {
 									Fire(DefaultSource, attackDirection, sp );
 							}
 
-							if(sp.CycleSources){
+							if(sp.CycleSources && sp.Source.Length > 0){
 								// Steps through sources one per volley, e.g. VolleyAmt 5 and
 								// counter 5, 4, 3 with 2 sources pick indices 0, 1, 0.
 								int FirstIndex = (sp.VolleyAmt-sp.VolleyCounter)%sp.Source.Length;
@@ -247,13 +247,7 @@ public class WeaponBase : MonoBehaviour {
 					CurrentAttack.TelegraphObject.gameObject.SetActive(true);
 				}
 				
-				// The telegraph sound can play twice when starting from idle, once above and once
-				// here.
 				TelegraphTimer = CurrentAttack.TelegraphTimer;
-				//Play sound
-				if(attack.telegraphSound != null){
-					GetComponent<AudioSource>().PlayOneShot(CurrentAttack.telegraphSound);
-				}
 				
 				if(gameObject.GetComponentInChildren<Animator>() != null && CurrentAttack.TelegraphAnimation != string.Empty){
 					gameObject.GetComponentInChildren<Animator> ().CrossFade(CurrentAttack.TelegraphAnimation,0.25f);
@@ -325,7 +319,7 @@ public class WeaponBase : MonoBehaviour {
 
 				CooldownTimer = 0;
 				
-				if(gameObject.GetComponentInChildren<Animator>() != null && CurrentAttack.AttackAnimation != string.Empty){
+				if(gameObject.GetComponentInChildren<Animator>() != null && CurrentAttack.ChargeRevertAnimation != string.Empty){
 					gameObject.GetComponentInChildren<Animator> ().Play(CurrentAttack.ChargeRevertAnimation);
 				}
 			}

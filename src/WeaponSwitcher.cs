@@ -89,6 +89,10 @@ public class WeaponSwitcher : Gun {
 	public void AddWeapon(GunData wpn){
 		WeaponList.Add(wpn);
 		
+		if(GunObject != null){
+			Destroy(GunObject.gameObject);
+		}
+		
 		if(wpn.GunObject != null){
 			GunObject = Instantiate(wpn.GunObject, GunAttachPoint.transform.position, GunAttachPoint.transform.rotation) as Transform;
 			GunObject.parent = GunAttachPoint;

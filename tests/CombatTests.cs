@@ -96,6 +96,7 @@ public class CombatTests
         d.Attack.CoolDown = 0.5f;
         d.Attack.ShotPatterns[0].AttackDirections = new[] { Vector2.zero, new Vector2(90, 0) };
         d.Attack.ShotPatterns[0].ProjectileLifetime = 40;
+        d.Attack.ShotPatterns[0].CycleSources = true;
         WeaponSwitcher ws = Arm<WeaponSwitcher>(p, d);
         ws.Weapons = new[] { d };
         ws.DefaultSource = Child(p.gameObject, "Muzzle", new Vector3(0, 0.5f, 1));
@@ -267,6 +268,7 @@ public class CombatTests
         c.TelegraphTimer = 0.5f;
         c.CoolDown = 1;
         c.AttackAnimation = "Swing";
+        c.ChargeFinishSound = new AudioClip();
         int n = 0;
         foreach (float hold in new[] { 0.3f, 0.7f, 0.1f })
         {
@@ -280,6 +282,7 @@ public class CombatTests
             Assert.Equal(n, p.GetComponentInChildren<Animator>().PlayedStates.Count(x => x == "Swing"));
             Assert.Equal(hold != 0.3f, p.GetComponent<Gun>().AttackInProgress());
         }
+        Assert.Empty(Debug.StandInErrors);
     }
 
     [Fact]
@@ -338,6 +341,7 @@ public class CombatTests
         bar.gameObject.AddComponent<EnergyBar>();
         hud.AddComponent<FeedbackEffects>().VisualObject = bar;
         StandIn.Step(F);
+        ws.SwitchWeapons(0);
         p.gameObject.SendMessage("AddWeapon", (ItemBase)coin);
         foreach (int d in new[] { 0, 1, -1 })
         {
@@ -347,10 +351,10 @@ public class CombatTests
             Assert.Equal(new[] { ws.CurrentGun.GunObject.name + "(Clone)" }, hand.Cast<Transform>().Select(x => x.name));
         }
         ReInput.SetButton("Charge", true);
-        StandIn.Run(1f);
+        StandIn.Run(1.3f);
         ReInput.SetButton("Charge", false);
         int ammo = inv.Ammo[(int)AMMOTYPE.COIN];
-        Assert.True(ammo > 5);
+        Assert.Equal(2, ammo);
         Assert.Equal(100 - 0.5f * ammo, p.Energy.currentValue, 3);
         ReInput.SetAxis("Shoot", 1);
         StandIn.Step(F);
@@ -385,6 +389,34 @@ public class CombatTests
             far = Mathf.Max(far, Vector3.Distance(b.transform.position, g.transform.position));
         Assert.False(b);
         Assert.True(far > 5);
+        Assert.Empty(Debug.StandInErrors);
+    }
+
+    [Fact]
+    public void BeeLoopsOnItsOwnAxisShotsOutliveAMissingVisualOrThrowerAndPushesRunOut()
+    {
+        World.Reset();
+        Character p = Body<Character>("Player", Vector3.zero, Me), a = Body<Character>("A", new Vector3(0, 0, 6));
+        p.tag = "Player";
+        Player.instance = p.transform;
+        BeeGuidance bee = World.Make("Bee", new Vector3(0, 0, 5)).AddComponent<BeeGuidance>();
+        Child(bee.gameObject, "Visual").gameObject.AddComponent<Animator>();
+        bee.transform.rotation = Quaternion.Euler(0, 90, 0);
+        Projectile s = Object.Instantiate(Shot<Projectile>(Foe), new Vector3(2, 0, 0), Quaternion.identity);
+        s.HomingSpeed = 90;
+        s.HomingRange = 20;
+        s.HomingAngleRange = 0.5f;
+        s.setTrajectory(new Vector3(0, 0, 10));
+        Boomerang b = Object.Instantiate(Shot<Boomerang>(Me));
+        b.SetSource(World.Make("Thrower", new Vector3(0, 0, 10)));
+        Object.Destroy(b.Source);
+        p.AddEnvelope(new MovementEnvelope(Vector3.left, new MovementEnvelope { StartForce = 10, Decay = 10 }));
+        StandIn.Step(F);
+        Assert.True(Near(bee.transform.right, Vector3.back));
+        StandIn.Run(1.5f);
+        Assert.Equal(4, a.HP.currentValue);
+        Assert.False(b);
+        Assert.InRange(p.transform.position.x, -5.2f, -4.9f);
         Assert.Empty(Debug.StandInErrors);
     }
 
