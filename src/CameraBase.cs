@@ -78,7 +78,7 @@ public class CameraBase : MonoBehaviour
                 {
                     // With speed 1 and VolumeFadeSpeed 4 a fade from full to silent takes a
                     // quarter of a second.
-                    MusicVolume = Mathf.Max(MusicVolume + (Time.deltaTime) * MusicVolumeDirection * VolumeFadeSpeed);
+                    MusicVolume = Mathf.Max(0, MusicVolume + (Time.deltaTime) * MusicVolumeDirection * VolumeFadeSpeed);
                     source.volume = MusicVolume;
                     if (MusicVolume <= 0)
                     {
@@ -90,7 +90,7 @@ public class CameraBase : MonoBehaviour
                 }
                 else if (MusicVolumeDirection > 0)
                 {
-                    MusicVolume = Mathf.Min(MusicVolume + (Time.deltaTime) * MusicVolumeDirection * VolumeFadeSpeed);
+                    MusicVolume = Mathf.Min(1, MusicVolume + (Time.deltaTime) * MusicVolumeDirection * VolumeFadeSpeed);
                     source.volume = MusicVolume;
                     if (MusicVolume >= 1)
                     {
@@ -131,9 +131,9 @@ public class CameraBase : MonoBehaviour
     }
     public void TurnOffFreezeTime()
     {
-        // -1 keeps the freeze branch from running, since it only runs while FreezeTime is zero or
-        // more.
-        FreezeTime = -1;
+        // 0 lets the freeze branch run once more, on the next update outside a pause, to restore
+        // normal time and go idle.
+        FreezeTime = 0;
     }
     public void Kickback(Vector3 direction)
     {

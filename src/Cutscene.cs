@@ -169,8 +169,8 @@ public class Cutscene : MonoBehaviour {
 		if(s.cameraCommand.CosMovementCurve)
 		{
 			// Cosine easing: at half the shot time percent is 0.5, but it rises slowly near 0 and
-			// 1.
-			percent = 0.5f*(-Mathf.Cos(((1- timer/Shots[index].time))*Mathf.PI)+1);
+			// 1, and holds at 1 once the shot time has run out.
+			percent = 0.5f*(-Mathf.Cos(Mathf.Clamp01(1- timer/Shots[index].time)*Mathf.PI)+1);
 		}
 		else
 		{
@@ -433,7 +433,8 @@ public class Cutscene : MonoBehaviour {
 	public void OnDestroy()
 	{
 		GameManager.InCutscene = false;
-		GameManager.InMenu = false;
+		// A skip to the next scene leaves the victory screen up as a menu.
+		GameManager.InMenu = VictoryScreen != null && VictoryScreen.gameObject.activeSelf;
 		if(Application.isPlaying && !GameManager.SwitchingRooms && transform.GetComponent<PersistantObject>() != null)
 		{
 			transform.GetComponent<PersistantObject>().PersistantObjectDestruction();

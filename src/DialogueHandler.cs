@@ -159,7 +159,7 @@ public class DialogueHandler : MonoBehaviour {
         }
     }
     private void GotoNode(int nextNode) {
-        if (nextNode == -1 && CurrentDialogue==null) {            
+        if (nextNode == -1 || CurrentDialogue==null) {            
             GameManager.InDialogue = false;
             return;
         }

@@ -38,19 +38,18 @@ public class NPC : InteractiveObject {
 		{
 			p = Rewired.ReInput.players.GetPlayer(0);
 		}
-		if(ActivateOnStart) //If dialogue should pop up on start
-		{
-			BeginDialogue();
-		}
-
-		// Loading from XML replaces the tree built from the inspector list, and runs after any
-		// dialogue already begun on start.
+		// Loading from XML replaces the tree built from the inspector list, before any dialogue
+		// begins on start.
 		if(load){//if the NPC is loaded from XML automatically
 
 			XmlSerializer mySerializer = new XmlSerializer(typeof(DialogueTree));
 			Stream myFileStream = new FileStream(Path.Combine(Application.dataPath, "Dialogue/" + sourceXML), FileMode.Open);
 			dialogue = (DialogueTree)mySerializer.Deserialize(myFileStream);
 			myFileStream.Close();
+		}
+		if(ActivateOnStart) //If dialogue should pop up on start
+		{
+			BeginDialogue();
 		}
 
 	}

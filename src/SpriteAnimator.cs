@@ -313,8 +313,8 @@ public class SpriteAnimator : MonoBehaviour
         }
         else if (!GetAnim(currentAnim).loops)
         {
-            AnimEnd(GetAnim(currentAnim).name);
             frame = GetAnim(currentAnim).frames.Length-1;
+            AnimEnd(GetAnim(currentAnim).name);
         }
 
         else
@@ -325,8 +325,8 @@ public class SpriteAnimator : MonoBehaviour
         // frames sit a fixed distance further on in image.
         int trueFrame = GetAnim(currentAnim).frames[frame] + currentDirection;
 
-        // -1 marks a blank frame; it only comes out here when frame number plus offset equals -1.
-        if (trueFrame == -1)
+        // -1 marks a blank frame, whatever the direction offset.
+        if (GetAnim(currentAnim).frames[frame] == -1)
         {
             spriteRenderer.enabled = false;
         }

@@ -100,6 +100,7 @@ public class RunNGunCamera : CameraBase {
 		
 		pitch = Mathf.Clamp(oldAngle.x + pitchAngle, pitchMin, pitchMax);
 		oldAngle.x = pitch;
+		oldAngle.y += yawAngle;
 		transform.eulerAngles = oldAngle;
 		
 		

@@ -226,6 +226,16 @@ public class InteractionTests
         Press("Select", 3);
         Assert.Equal("Sage", dh.NameBox.text);
         Assert.Equal("Two", dh.DialogueBox.text);
+
+        World.Reset();
+        npc = Npc();   // both on: the loaded tree is the one that begins
+        npc.load = npc.ActivateOnStart = true;
+        npc.sourceXML = "sage.xml";
+        System.IO.Directory.CreateDirectory(Application.dataPath + "/Dialogue");
+        new DialogueTree(new[] { Node(4, DT.TEXT, "One") }).ExportDialogue(Application.dataPath + "/Dialogue/sage.xml");
+        Level(true, npc.gameObject);
+        StandIn.Run(0.1f);
+        Assert.Equal("One", dh.DialogueBox.text);
     }
 
     /// <summary>The level as a scene: a door, a herb to pick up, the rest of Level.</summary>
@@ -518,6 +528,24 @@ public class InteractionTests
         Assert.Equal(60, Camera.main.fieldOfView);
         Assert.Equal("LevelMusic", Camera.main.GetComponent<AudioSource>().clip.name);
         Assert.Empty(Debug.StandInErrors);
+    }
+
+    [Fact]
+    public void AnEasedShotHoldsItsEndWhileReadAndSkippingToTheNextSceneKeepsTheVictoryMenu()
+    {
+        World.Reset();
+        Cutscene cs = Film();
+        cs.Shots.Add(Shot(CT.ABSOLUTE, 0.2f, new CE { command = EV.NEXT_SCENE, Delay = 9 }));
+        cs.Shots[0].cameraCommand.CosMovementCurve = true;
+        cs.Shots[0].cameraCommand.EndPosition = new Vector3(0, 5, -5);
+        cs.Shots[0].Dialogue.Add(new CutsceneDialogue { Name = "Hero", Text = "Look" });
+        Transform won = cs.VictoryScreen = Obj("Victory").transform;
+        Level(false, cs.gameObject);
+        StandIn.Run(0.4f);
+        Assert.Equal(new Vector3(0, 5, -5), Camera.main.transform.position);
+        cs.SkipCutscene();
+        StandIn.Step(1 / 60f);
+        Assert.True(won.gameObject.activeSelf && GameManager.InMenu);
     }
 
     [Fact]

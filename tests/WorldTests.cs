@@ -64,12 +64,14 @@ public class WorldTests
     [InlineData(typeof(BehindTheShoulder), false)]
     [InlineData(typeof(MultiCamera), true)]
     [InlineData(typeof(RunNGunCamera), false)]
-    public void OrbitCamerasTurnWithTheirAimAxisAndStayInFrontOfWalls(Type kind, bool rewired)
+    [InlineData(typeof(RunNGunCamera), false, true)]
+    public void OrbitCamerasTurnWithTheirAimAxisAndStayInFrontOfWalls(Type kind, bool rewired, bool shoulder = false)
     {
         World.Reset();
         Character p = Body("Player", Vector3.zero);
         Block("Wall", new Vector3(0, 0, -5), new Vector3(100, 100, 1)).layer = 8;
         CameraBase cam = Cam(kind, p.transform, new Vector3(0, 0, -10));
+        if (shoulder) { ((RunNGunCamera)cam).SetMode(CameraMode.SHOULDER); ((RunNGunCamera)cam).followPlayerRotation = false; }
         if (rewired) Rewired.ReInput.SetAxis("Aim Horizontal", 1); else Input.SetAxis("Aim Horizontal", 1);
         StandIn.Run(1, F);
         Assert.InRange(cam.transform.eulerAngles.y, 30, 50);  // sweepSpeed 40 a second
@@ -134,8 +136,8 @@ public class WorldTests
 
     class Ender : SpriteAnimator
     {
-        public string ended;
-        public override void AnimEnd(string anim) { ended = anim; }
+        public string ended, then;
+        public override void AnimEnd(string anim) { ended = anim; if (then != null) setAnim(then); }
     }
 
     static Ender Sprites(GameObject g, Color mark, params Anim[] anims)
@@ -180,6 +182,12 @@ public class WorldTests
         StandIn.Run(1, F);
         Assert.Equal("burst", once.ended);
         Assert.Equal(new Rect(32, 32, 32, 32), once.spriteRenderer.sprite.rect);  // held on frame 1
+
+        Ender chain = Sprites(World.Make("Chain", Vector3.zero), mark, once.animations[0], new Anim { name = "idle", frames = new[] { 2, 3 } });
+        chain.then = "idle";
+        StandIn.Step(0.1f);
+        StandIn.Step(0.1f);  // burst ends on its frame 1: idle starts on its first frame
+        Assert.Equal(new Rect(0, 0, 32, 32), chain.spriteRenderer.sprite.rect);
     }
 
     static GameObject Vision(int level, bool inPlace)
@@ -391,6 +399,11 @@ public class WorldTests
         StandIn.Step(F);
         cam.Freeze(10);  // not stretched
         StandIn.Run(2 * F, F);
+        Assert.Equal(1, Time.timeScale);
+        cam.Freeze(5);
+        StandIn.Step(F);
+        cam.TurnOffFreezeTime();
+        StandIn.Step(F);
         Assert.Equal(1, Time.timeScale);
         cam.Freeze(2);
         GameManager.InMenu = true; // paused: the count waits
