@@ -263,6 +263,7 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Destroyed = true;
+            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -286,6 +287,7 @@ public class GameManager : MonoBehaviour {
             data = new ObjectSaveData();
             data.ObjectIndex = ID;
             data.Flags[index] = f;
+            LevelManager.SaveData.Objects.Add(data);
         }
     }
 
@@ -308,7 +310,7 @@ public class GameManager : MonoBehaviour {
     }
 
     public static ObjectSaveData FindData(int ID){
-        return null;
+        return LevelManager.FindData(ID);
     }
 
     /// <summary>
@@ -321,8 +323,6 @@ public class GameManager : MonoBehaviour {
  
         XmlSerializer bf = new XmlSerializer(typeof(GameData));
         GameData gd = new GameData();
-
-        FileStream file = File.Create(GetSaveFileName(SaveSlot));
 
         //Store Progress Flags
         gd.CheckpointActive = CheckpointActive;
@@ -347,6 +347,7 @@ public class GameManager : MonoBehaviour {
             gd.LevelsUnlocked = LevelsUnlocked;
         }
 
+        using FileStream file = File.Create(GetSaveFileName(SaveSlot));
         bf.Serialize(file, gd);
         file.Close();
 
@@ -391,7 +392,7 @@ public class GameManager : MonoBehaviour {
         XmlSerializer bf = new XmlSerializer(typeof(GameData));
         if (File.Exists(GetSaveFileName(SaveSlot)))
         {
-            FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
+            using FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
             GameData gd = (GameData)bf.Deserialize(XmlReader.Create(file));
 
             //Load Progress Flags
@@ -469,7 +470,7 @@ public class GameManager : MonoBehaviour {
         XmlSerializer bf = new XmlSerializer(typeof(GameData));
         if (File.Exists(GetSaveFileName(SaveSlot)))
         {
-            FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
+            using FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
             GameData gd = (GameData)bf.Deserialize(XmlReader.Create(file));
             file.Close();
             return gd;

@@ -68,13 +68,13 @@ public class GameUIController : MonoBehaviour {
 		UpdateDialogue();
 
 
-        if (p.GetButtonDown("Pause")) {
+        if (p.GetButtonDown(PauseButton)) {
             if (!GameManager.InMenu) {
                 // Pausing zeroes timeScale, so anything driven by Time.deltaTime stops until the
                 // toggle sets it back to 1.
                 OpenPauseMenu();
                 Camera.main.SendMessage("TurnOffFreezeTime");
-            } else {
+            } else if (PauseMenuObject.activeSelf) {
                 PauseMenuObject.SetActive(false);
                 GameManager.InMenu = false;
                 Time.timeScale = 1;

@@ -39,8 +39,8 @@ public class HighScoreList : MonoBehaviour
     }
     public void GoToBottom()
     {
-        // Shows the last full page; this goes negative when there are fewer scores than rows.
-        StartRank = HighScoreCount - List.Length;
+        // Shows the last full page, or the first when there are fewer scores than rows.
+        StartRank = Mathf.Max(0, HighScoreCount - List.Length);
         RefreshList();
     }
     public void GoToPlayer()

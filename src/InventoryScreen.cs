@@ -21,7 +21,7 @@ public class InventoryScreen : MonoBehaviour {
         BroadcastMessage("SetPlayer", character);
         BroadcastMessage("SetInventory", inventory);
         gameObject.SetActive(false);
-        // p is only assigned when Rewired is ready, and Update reads it unguarded.
+        // p is only assigned when Rewired is ready; otherwise Update takes it once Rewired is.
         if (ReInput.isReady) {
             IsRewired = true;
         }
@@ -41,7 +41,10 @@ public class InventoryScreen : MonoBehaviour {
         Cursor.visible = true;
         Time.timeScale = 0;
         GameManager.InMenu = true;
-        if (p.GetButtonDown(SelectButton)) {
+        if (p == null && ReInput.isReady) {
+            p = ReInput.players.GetPlayer(0);
+        }
+        if (p != null && p.GetButtonDown(SelectButton)) {
             // The use panel opens only for an occupied slot.
             if (inventory.ItemList.Count > CurrentItemIndex) {
                 Debug.Log("ItemList Count" + inventory.ItemList.Count);

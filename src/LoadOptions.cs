@@ -16,7 +16,7 @@ public class LoadOptions : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/ThunderKidOptions.sav"))
         {
 
-            FileStream file = File.Open(Application.persistentDataPath + "/ThunderKidOptions.sav", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/ThunderKidOptions.sav", FileMode.Open);
 
             OptionsSaveData data = (OptionsSaveData)bf.Deserialize(file);
 

@@ -33,7 +33,7 @@ public class SaveSlot : MonoBehaviour
         if(File.Exists(GameManager.GetSaveFileName(Slot)))//if the file for this slot exists
         {
             XmlSerializer bf = new XmlSerializer(typeof(GameData));
-            FileStream fs = File.Open(GameManager.GetSaveFileName(Slot), FileMode.Open);
+            using FileStream fs = File.Open(GameManager.GetSaveFileName(Slot), FileMode.Open);
             gd = (GameData)bf.Deserialize(fs);
             SlotEmpty = gd.Empty; //determine if the slot is empty from the save data
             fs.Close();

@@ -226,6 +226,17 @@ public class LevelFlowTests
     }
 
     [Fact]
+    public void MarksOnNewIDsAreKeptInOneStore()
+    {
+        World.Reset();
+        GameManager.SetDestroyed(6);
+        GameManager.SetFlag(7, 1, true);
+        LevelManager.SetDestroyed(8);
+        Assert.True(LevelManager.GetDestroyed(6) && GameManager.GetDestroyed(8));
+        Assert.Equal(FLAGSTATE.TRUE, LevelManager.GetFlag(7, 1));
+    }
+
+    [Fact]
     public void SaveSlotStartsLoadsAndErasesItsSlot()
     {
         SaveSlot slot = null;

@@ -160,6 +160,10 @@ public class MenuTests
         Assert.False(pm.gameObject.activeSelf || GameManager.InMenu);
         Assert.Equal(1, Time.timeScale);
         Assert.True(music.isPlaying);
+        Press("Inventory");
+        Press("Pause");   // no pause menu is open, so the inventory stays and time stays stopped
+        Assert.True(inv.activeSelf && GameManager.InMenu);
+        Assert.Equal(0, Time.timeScale);
     }
 
     static ItemBase Item(string name, bool stack, float hp = 0)
