@@ -552,7 +552,8 @@ public class Character : ObjectBase
 			return; 
 		}
 
-		if (GetComponent<NavMeshAgent>().remainingDistance < 0.5f)
+		// remainingDistance reads 0 while the path is pending, so arrival waits for the path.
+		if (!GetComponent<NavMeshAgent>().pathPending && GetComponent<NavMeshAgent>().remainingDistance < 0.5f)
 		{
 			Debug.Log ("REACHED GOAL!");
 			pathfinding = false;
