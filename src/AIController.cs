@@ -410,14 +410,14 @@ public class AIController : MonoBehaviour
     {
         List<Character> checkList = GetCharactersInArea(distance, layers);
         List<Character> returnValues = new List<Character>();
-        foreach (Character index in checkList)
+        foreach (Character candidate in checkList)
         {
-            Vector3 TargetDirection = index.transform.position - transform.position;
+            Vector3 TargetDirection = candidate.transform.position - transform.position;
             // angleRange is 1 minus the cosine of the half-angle, not an angle. For example, 0.5
             // accepts targets within 60 degrees.
             if (Vector3.Dot(Direction.normalized, TargetDirection.normalized) > 1.0f - angleRange)
             {
-                returnValues.Add(index);
+                returnValues.Add(candidate);
             }
         }
         return returnValues;

@@ -27,7 +27,7 @@ public class ChapterTitle : MonoBehaviour {
     }
 
     private void SetAlpha(float a) {
-        Color b = GetComponent<Text>().color;
-        GetComponent<Text>().color = new Color(b.r, b.g, b.b, a);
+        Color color = GetComponent<Text>().color;
+        GetComponent<Text>().color = new Color(color.r, color.g, color.b, a);
     }
 }

@@ -695,7 +695,7 @@ public class Character : ObjectBase
         {
 			wallNormal = hit.normal; 
 			againstWall = true;
-            Vector3 HitnNormal = new Vector3(wallNormal.x, 0, wallNormal.z) * WalkMovement.magnitude;
+            Vector3 hitNormal = new Vector3(wallNormal.x, 0, wallNormal.z) * WalkMovement.magnitude;
             // Hitting a wall while moving downward pushes the character away from the wall instead
             // of calling HitWall.
             if (hit.moveDirection.y < 0)
@@ -704,7 +704,7 @@ public class Character : ObjectBase
             }
             else
             {
-                gameObject.SendMessage("HitWall", HitnNormal);
+                gameObject.SendMessage("HitWall", hitNormal);
             }
 			if (hit.collider.tag == "Rigidbody")
 			{
@@ -1124,8 +1124,8 @@ public class Character : ObjectBase
 
     public void ContinueAttack()
     {
-        WeaponBase Fire = gameObject.GetComponent<WeaponBase>();
-		Fire.HoldAttack(DetermineShootingDirection(AttackSource.transform.position)); 
+        WeaponBase Weapon = gameObject.GetComponent<WeaponBase>();
+		Weapon.HoldAttack(DetermineShootingDirection(AttackSource.transform.position)); 
     }
 
     public override void Destruction()

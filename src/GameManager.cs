@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour {
     {
         GameData saved = LoadGameData();
  
-        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
         GameData gd = new GameData();
 
         //Store Progress Flags
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour {
         }
 
         using FileStream file = File.Create(GetSaveFileName(SaveSlot));
-        bf.Serialize(file, gd);
+        serializer.Serialize(file, gd);
         file.Close();
 
         if (_instance != null && _instance.SaveIndicator != null){
@@ -359,10 +359,10 @@ public class GameManager : MonoBehaviour {
     }
 
     public static void SaveGameData(GameData gd){
-        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
         FileStream file = File.Create(GetSaveFileName(SaveSlot));
 
-        bf.Serialize(file, gd);
+        serializer.Serialize(file, gd);
         file.Close();
     }
 
@@ -389,11 +389,11 @@ public class GameManager : MonoBehaviour {
 
     public static bool Load()
     {
-        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
         if (File.Exists(GetSaveFileName(SaveSlot)))
         {
             using FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
-            GameData gd = (GameData)bf.Deserialize(XmlReader.Create(file));
+            GameData gd = (GameData)serializer.Deserialize(XmlReader.Create(file));
 
             //Load Progress Flags
             CheckpointActive = gd.CheckpointActive;
@@ -467,11 +467,11 @@ public class GameManager : MonoBehaviour {
     /// </summary>
     public static GameData LoadGameData()
     {
-        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
         if (File.Exists(GetSaveFileName(SaveSlot)))
         {
             using FileStream file = File.Open(GetSaveFileName(SaveSlot), FileMode.Open);
-            GameData gd = (GameData)bf.Deserialize(XmlReader.Create(file));
+            GameData gd = (GameData)serializer.Deserialize(XmlReader.Create(file));
             file.Close();
             return gd;
         }

@@ -58,10 +58,10 @@ public class LevelManager : MonoBehaviour
         }
         else
         {
-            ObjectSaveData b = new ObjectSaveData();
-            b.ObjectIndex = ID;
-            b.Destroyed = true;
-            SaveData.Objects.Add(b);
+            ObjectSaveData newData = new ObjectSaveData();
+            newData.ObjectIndex = ID;
+            newData.Destroyed = true;
+            SaveData.Objects.Add(newData);
         }
     }
     public static bool GetDestroyed(int ID)
@@ -83,10 +83,10 @@ public class LevelManager : MonoBehaviour
         }
         else
         {
-            ObjectSaveData b = new ObjectSaveData();
-            b.ObjectIndex = ID;
-            b.Flags[index] = f;
-            SaveData.Objects.Add(b);
+            ObjectSaveData newData = new ObjectSaveData();
+            newData.ObjectIndex = ID;
+            newData.Flags[index] = f;
+            SaveData.Objects.Add(newData);
         }
     }
     /// <summary>

@@ -300,7 +300,7 @@ public class MultiCamera : CameraBase {
 		if (oldAngle.x > 180){
 			oldAngle.x -= 360;
 		}
-		Vector3 timeHold = oldAngle;
+		Vector3 anglesBeforeInput = oldAngle;
 		//Get the camera input from the camera's control button (Right Stick on the Gamepad by default)
 		float yawAngle = p.GetAxis(horizontalAxis) * sweepSpeed * Time.deltaTime;
 		float pitchAngle = p.GetAxis(verticalAxis) * sweepSpeed * Time.deltaTime;
@@ -312,7 +312,7 @@ public class MultiCamera : CameraBase {
 		
 		// Only the pitch change that survives the clamp is applied, so the orbit can't pass
 		// pitchMin or pitchMax.
-		Vector3 RotDifference = oldAngle - timeHold;
+		Vector3 RotDifference = oldAngle - anglesBeforeInput;
 		transform.RotateAround(Target.position, transform.up, yawAngle);
 		transform.RotateAround(Target.position, transform.right, RotDifference.x);
 		// Zeroes the roll that builds up from rotating around local axes.

@@ -8,7 +8,7 @@ public class Player : Character {
 	public static float ComboTime = 10;
 
 	public Transform PushBlock;
-	private bool JustDahsed;
+	private bool JustDashed;
 
 	public AudioClip HungerSound;
 	public float HungerSoundRate;
@@ -229,12 +229,12 @@ public class Player : Character {
 	public override void land()
     {
         base.land();
-        if(JustDahsed && IsHungry())
+        if(JustDashed && IsHungry())
         {
             SetAnimation("Tired");
             Freeze(1); // freeze dashing end on land
             WalkMovement = default(Vector3);
-            JustDahsed = false;
+            JustDashed = false;
         }
     }
 	public override void EndDash()
@@ -250,7 +250,7 @@ public class Player : Character {
             }
             else
             {
-                JustDahsed = true;
+                JustDashed = true;
             }
         }
     }

@@ -85,19 +85,19 @@ public class Projectile : Damager {
 		// FallingSpeed is kept apart from Trajectory, so bounces and homing rebuild Trajectory
 		// without it.
 		Vector3 NewTrajectory = Trajectory + new Vector3(0f, FallingSpeed, 0f);
-		RaycastHit x = new RaycastHit ();
-		Physics.SphereCast (transform.position, .7f, NewTrajectory, out x, NewTrajectory.magnitude * Time.deltaTime, damageLayers.value);
-		RaycastHit y = new RaycastHit ();
-		Physics.Raycast (transform.position, NewTrajectory, out y, NewTrajectory.magnitude * Time.deltaTime, InvulnerableLayers.value);
-		RaycastHit z = new RaycastHit ();
-		Physics.Raycast (transform.position, NewTrajectory, out z, NewTrajectory.magnitude * Time.deltaTime, destroyLayers.value);
+		RaycastHit damageHit = new RaycastHit ();
+		Physics.SphereCast (transform.position, .7f, NewTrajectory, out damageHit, NewTrajectory.magnitude * Time.deltaTime, damageLayers.value);
+		RaycastHit invulnerableHit = new RaycastHit ();
+		Physics.Raycast (transform.position, NewTrajectory, out invulnerableHit, NewTrajectory.magnitude * Time.deltaTime, InvulnerableLayers.value);
+		RaycastHit destroyHit = new RaycastHit ();
+		Physics.Raycast (transform.position, NewTrajectory, out destroyHit, NewTrajectory.magnitude * Time.deltaTime, destroyLayers.value);
 		// The damageable hit wins only if it is nearer than both the destroy-layer and
 		// invulnerable-layer ray hits; the sphere cast uses radius 0.7, the rays have none.
-		if (x.collider != null && (z.collider == null || x.distance < z.distance) && (y.collider == null || x.distance < y.distance)) {
-			if (x.collider.gameObject != Source) {
-				x.collider.gameObject.BroadcastMessage ("TakeDamage", this);
+		if (damageHit.collider != null && (destroyHit.collider == null || damageHit.distance < destroyHit.distance) && (invulnerableHit.collider == null || damageHit.distance < invulnerableHit.distance)) {
+			if (damageHit.collider.gameObject != Source) {
+				damageHit.collider.gameObject.BroadcastMessage ("TakeDamage", this);
 				if (HitEffect != null) {
-					Instantiate (HitEffect, x.point, Quaternion.identity).parent = x.collider.transform;
+					Instantiate (HitEffect, damageHit.point, Quaternion.identity).parent = damageHit.collider.transform;
 				}
 			}
 			bool bounced = false;
@@ -109,7 +109,7 @@ public class Projectile : Damager {
 				{
 					// Reflects off the surface normal: for Trajectory (0,0,-10) hitting normal
 					// (0,0,1), Dot(-n,T) is 10, giving (0,0,10) plus falling speed.
-					Trajectory = NewTrajectory + x.normal * Vector3.Dot(-x.normal, Trajectory) * 2;
+					Trajectory = NewTrajectory + damageHit.normal * Vector3.Dot(-damageHit.normal, Trajectory) * 2;
 					if (explosion != null) {
 						Transform effect = Instantiate (explosion, transform.position, Quaternion.identity);
 					}
@@ -125,19 +125,19 @@ public class Projectile : Damager {
 				Destroy (this.gameObject);
 			}
 		} 
-		else if (z.collider != null) {
+		else if (destroyHit.collider != null) {
 			if (particles != null) {
 				particles.transform.parent = null;
 			}
 			if (destroyAnimation != null) {
-				Instantiate (destroyAnimation, z.point, transform.rotation);
+				Instantiate (destroyAnimation, destroyHit.point, transform.rotation);
 			}
 			bool bounced = false;
 			if (BounceAmt > 0)
 			{
 				if(transform.position.z > Player.instance.transform.position.z)
 				{
-					Trajectory = NewTrajectory + z.normal * Vector3.Dot(-z.normal, Trajectory) * 2;
+					Trajectory = NewTrajectory + destroyHit.normal * Vector3.Dot(-destroyHit.normal, Trajectory) * 2;
 					if (explosion != null) {
 						Transform effect = Instantiate (explosion, transform.position, Quaternion.identity);
 					}
@@ -152,12 +152,12 @@ public class Projectile : Damager {
 				}
 				Destroy (this.gameObject);
 			}
-		} else if (y.collider != null) {
+		} else if (invulnerableHit.collider != null) {
 			if (Richochette != null)
 			{
 				for (int i = 0; i < RicochetteAmt; ++i)
 				{
-					Projectile projectile = Instantiate (Richochette, y.point, Quaternion.identity).GetComponent<Projectile>();
+					Projectile projectile = Instantiate (Richochette, invulnerableHit.point, Quaternion.identity).GetComponent<Projectile>();
 					// Fragments fly back along the trajectory at a third of its speed, jittered by
 					// up to a sixth per axis; z jitter is drawn from the y component.
 					projectile.setTrajectory (-Trajectory / 3f + new Vector3(Random.Range(-Trajectory.x / 6, Trajectory.x / 6),

@@ -32,9 +32,9 @@ public class SaveSlot : MonoBehaviour
     {
         if(File.Exists(GameManager.GetSaveFileName(Slot)))//if the file for this slot exists
         {
-            XmlSerializer bf = new XmlSerializer(typeof(GameData));
+            XmlSerializer serializer = new XmlSerializer(typeof(GameData));
             using FileStream fs = File.Open(GameManager.GetSaveFileName(Slot), FileMode.Open);
-            gd = (GameData)bf.Deserialize(fs);
+            gd = (GameData)serializer.Deserialize(fs);
             SlotEmpty = gd.Empty; //determine if the slot is empty from the save data
             fs.Close();
 
@@ -94,9 +94,9 @@ public class SaveSlot : MonoBehaviour
     {
         gd.Empty = true; //empty save data
         SlotEmpty = true; //empty slot
-        XmlSerializer bf = new XmlSerializer(typeof(GameData));
+        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
         FileStream fs = File.Create(GameManager.GetSaveFileName(Slot));
-        bf.Serialize(fs, gd); //overwrite the file
+        serializer.Serialize(fs, gd); //overwrite the file
         fs.Close();
         UpdateUI();
     }

@@ -85,22 +85,22 @@ public class SpriteAnimator : MonoBehaviour
             Vector2 source = new Vector2(spriteSource.width, spriteSource.height);
             Color[] pixels = spriteSource.GetPixels(0, 0, spriteSource.width, spriteSource.height);
             Color[] outColors = spriteSource.GetPixels(0, 0, spriteSource.width, spriteSource.height);
-            for (int cy = 0; cy < pixels.Length; cy++)
+            for (int i = 0; i < pixels.Length; i++)
             {
                 // Fully transparent pixels are left untouched and never looked up in the palette.
-                if (pixels[cy].a != 0)
+                if (pixels[i].a != 0)
                 {
                     // The match is exact Color equality, so a pixel whose channels differ even
                     // slightly from a palette entry is not recoloured.
-                    int index = System.Array.IndexOf(SpriteAnimator.StandardPalette.list, pixels[cy]);
+                    int index = System.Array.IndexOf(SpriteAnimator.StandardPalette.list, pixels[i]);
 
                     if (index != -1)
                     {
-                        outColors[cy] = palette.list[index];
+                        outColors[i] = palette.list[index];
                     }
                     else
                     {
-                        outColors[cy] = pixels[cy];
+                        outColors[i] = pixels[i];
                     }
                 }
             }
@@ -111,7 +111,7 @@ public class SpriteAnimator : MonoBehaviour
             // be at least 32 pixels in each direction.
             icon.SetPixels(sheet.GetPixels((int)source.x - 32, (int)source.y - 32, 32, 32));
             icon.Apply();
-            int index2 = 0;
+            int frameIndex = 0;
             // Rows are counted from 1 because texture y runs upward; row 1 starts at source.y -
             // frameSize.y, the top strip of the sheet.
             for (int y = 1; y <= source.y / frameSize.y; y++)
@@ -121,7 +121,7 @@ public class SpriteAnimator : MonoBehaviour
 
                     // Pixels-per-unit is 10, so a 32-pixel frame is 3.2 world units wide.
                     image.Add(Sprite.Create(sheet, new Rect(x * frameSize.x, source.y - y * frameSize.y, frameSize.x, frameSize.y), new Vector2(0.5f, 0.5f), 10));
-                    index2++;
+                    frameIndex++;
                 }
             }
         }

@@ -22,10 +22,10 @@ public class TurnTowards : Action {
     /// </summary>
     protected override AIResult Run() {
         if(target != null) {
-            float b = Vector3.Dot(controller.transform.forward, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
+            float forwardDot = Vector3.Dot(controller.transform.forward, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
             // Side of the target before this tick's turn, kept so an overshoot can be detected
             // below.
-            float c = Vector3.Dot(controller.transform.right, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
+            float sideBefore = Vector3.Dot(controller.transform.right, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
             // A positive dot with right means the target lies to the left on the flattened plane,
             // so yaw decreases.
             if (Vector3.Dot(controller.transform.right, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z)) > 0) {
@@ -44,8 +44,8 @@ public class TurnTowards : Action {
 
             // If the side sign flipped during this tick, the turn passed the target; snap to it
             // instead of oscillating.
-            float a = Vector3.Dot(controller.transform.right, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
-            if (a > 0 && c < 0 || a < 0 && c > 0) {
+            float sideAfter = Vector3.Dot(controller.transform.right, new Vector3(controller.transform.position.x, 0, controller.transform.position.z) - new Vector3(controller.target.transform.position.x, 0, controller.target.transform.position.z));
+            if (sideAfter > 0 && sideBefore < 0 || sideAfter < 0 && sideBefore > 0) {
                 controller.transform.LookAt(new Vector3(controller.target.transform.position.x,controller.transform.position.y,controller.target.transform.position.z));
                 if(EndWhenReach) {
                     return AIResult.SUCCESS;

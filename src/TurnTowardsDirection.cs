@@ -14,7 +14,7 @@ public class TurnTowardsDirection : Action {
     protected override AIResult Run() {
         Vector3 directionTarget = controller.transform.position + direction;
         // Alignment before turning, compared after the turn to catch a move away or an overshoot.
-        float stupidnumber = Vector3.Dot(-controller.transform.forward,direction);
+        float alignmentBefore = Vector3.Dot(-controller.transform.forward,direction);
         if (Vector3.Dot(controller.transform.right, direction) > .01f) {
             controller.transform.eulerAngles = new Vector3(controller.transform.eulerAngles.x, controller.transform.eulerAngles.y - (TurnSpeed * Time.deltaTime), controller.transform.eulerAngles.z);
         } else if(Vector3.Dot(-controller.transform.right,direction) > .01f) {
@@ -24,7 +24,7 @@ public class TurnTowardsDirection : Action {
             return AIResult.SUCCESS;
         }
         // Snaps to face opposite the direction once alignment worsened or exceeded 0.95.
-        if(Vector3.Dot(-controller.transform.forward,direction) < stupidnumber  || Vector3.Dot(-controller.transform.forward,direction) > .95) {
+        if(Vector3.Dot(-controller.transform.forward,direction) < alignmentBefore  || Vector3.Dot(-controller.transform.forward,direction) > .95) {
             controller.transform.LookAt(controller.transform.position - direction);
             return AIResult.SUCCESS;
         }

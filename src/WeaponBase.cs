@@ -139,9 +139,9 @@ public class WeaponBase : MonoBehaviour {
 							if(sp.CycleSources && sp.Source.Length > 0){
 								// Steps through sources one per volley, e.g. VolleyAmt 5 and
 								// counter 5, 4, 3 with 2 sources pick indices 0, 1, 0.
-								int FirstIndex = (sp.VolleyAmt-sp.VolleyCounter)%sp.Source.Length;
+								int sourceIndex = (sp.VolleyAmt-sp.VolleyCounter)%sp.Source.Length;
 
-								Transform sourceSelected = sp.Source[FirstIndex];
+								Transform sourceSelected = sp.Source[sourceIndex];
 								if(sp.RestrictDirectionSource)
 									Fire(sourceSelected, sourceSelected.forward, sp);
 								else if(sp.RestrictDirectionCharacter){
