@@ -26,7 +26,7 @@ public class CompoundExplosion : MonoBehaviour {
 		if(ExplosionTimer <= 0f){
 			
 			// The random offset uses BoxHalf.y for x and BoxHalf.z for y, and z stays zero.
-			Instantiate(Explosions[Random.Range(0,(int)Explosions.Length)], transform.position+new Vector3(Random.Range(-BoxHalf.y, BoxHalf.y),Random.Range(-BoxHalf.z, BoxHalf.z)), Quaternion.identity);
+			Instantiate(Explosions[Random.Range(0,Explosions.Length)], transform.position+new Vector3(Random.Range(-BoxHalf.y, BoxHalf.y),Random.Range(-BoxHalf.z, BoxHalf.z)), Quaternion.identity);
 			ExplosionTimer = rate;
 		}
 		

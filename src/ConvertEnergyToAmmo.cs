@@ -46,7 +46,7 @@ public class ConvertEnergyToAmmo : MonoBehaviour {
 	
 		// Charging needs the held button, energy above MinEnergy, slot 0 ammo below MaxAmmo, and a
 		// coin weapon.
-		if(p.GetButton(ChargeButton) && player.Energy.currentValue > MinEnergy && inv.Ammo[0] < MaxAmmo && ws.CurrentGun.AmmoType == AMMOTYPE.COIN){
+		if(p.GetButton(ChargeButton) && player.Energy.currentValue > MinEnergy && inv.Ammo[(int)AMMOTYPE.PISTOL] < MaxAmmo && ws.CurrentGun.AmmoType == AMMOTYPE.COIN){
 			// About 0.2 s of holding passes before conversion starts. Releasing the button resets
 			// this delay.
 			if(ChargeTimer > 0){

@@ -367,7 +367,7 @@ public class Cutscene : MonoBehaviour {
 				{
 					// The first use of a prefab reference swaps in the spawned instance, so later
 					// events act on that instance.
-					references[evnt.actor].target = Instantiate(ac, evnt.target, Quaternion.identity) as Transform;
+					references[evnt.actor].target = Instantiate(ac, evnt.target, Quaternion.identity);
 					references[evnt.actor].IsPrefab = false;
 				}
 				else

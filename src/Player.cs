@@ -233,7 +233,7 @@ public class Player : Character {
         {
             SetAnimation("Tired");
             Freeze(1); // freeze dashing end on land
-            WalkMovement = default(Vector3);
+            WalkMovement = Vector3.zero;
             JustDashed = false;
         }
     }
@@ -246,7 +246,7 @@ public class Player : Character {
             {
                 SetAnimation("Tired");
                 Freeze(1.3f);
-                WalkMovement = default(Vector3);
+                WalkMovement = Vector3.zero;
             }
             else
             {

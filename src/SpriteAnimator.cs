@@ -116,7 +116,7 @@ public class SpriteAnimator : MonoBehaviour
             // frameSize.y, the top strip of the sheet.
             for (int y = 1; y <= source.y / frameSize.y; y++)
             {
-                for (int x = 0; (float)x < source.x / frameSize.x; x++)
+                for (int x = 0; x < source.x / frameSize.x; x++)
                 {
 
                     // Pixels-per-unit is 10, so a 32-pixel frame is 3.2 world units wide.
@@ -154,7 +154,7 @@ public class SpriteAnimator : MonoBehaviour
             int index = 0;
             for (int y = 1; y <= source.y / frameSize.y; y++)
             {
-                for (int x = 0; (float)x < source.x / frameSize.x; x++)
+                for (int x = 0; x < source.x / frameSize.x; x++)
                 {
 
                     image.Add(Sprite.Create(sheet, new Rect(x * frameSize.x, source.y - y * frameSize.y, frameSize.x, frameSize.y), new Vector2(0.5f, 0.5f), 10));
@@ -188,8 +188,7 @@ public class SpriteAnimator : MonoBehaviour
             restart = false;
         }
 
-        int direction = GetDirection(dir);
-        currentDirection = direction;
+        currentDirection = GetDirection(dir);
 
         for (int i = 0; i < animations.Length; i++)
         {
@@ -220,8 +219,7 @@ public class SpriteAnimator : MonoBehaviour
             restart = false;
         }
 
-        int direction = GetDirection(dir);
-        currentDirection = direction;
+        currentDirection = GetDirection(dir);
 
         for (int i = 0; i < animations.Length; i++)
         {

@@ -374,7 +374,7 @@ public class WeaponBase : MonoBehaviour {
 			Vector2 Offset = new Vector2(Random.Range(-attack.PositionInaccuracy.x, attack.PositionInaccuracy.x),Random.Range(-attack.PositionInaccuracy.y, attack.PositionInaccuracy.y));
 			
 			GameObject obj;
-			obj = (GameObject)Instantiate(attack.ProjectileType, location.position+Offset.x*location.right+Offset.y*location.up, Quaternion.identity).gameObject;
+			obj = Instantiate(attack.ProjectileType, location.position+Offset.x*location.right+Offset.y*location.up, Quaternion.identity).gameObject;
 			obj.BroadcastMessage("setTrajectory", ApplyInaccuracy(ApplyAngle(direction, attack.AttackDirections[i]), attack.Inaccuracy)*speed);
 			obj.BroadcastMessage("SetSource", gameObject);
 			obj.BroadcastMessage("SetLocationSource", location);

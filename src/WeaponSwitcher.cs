@@ -63,7 +63,7 @@ public class WeaponSwitcher : Gun {
 		CurrentGun = WeaponList[CurrentWeapon];
 
 		if(WeaponList[CurrentWeapon].GunObject != null){
-			GunObject = Instantiate(WeaponList[CurrentWeapon].GunObject, GunAttachPoint.transform.position, GunAttachPoint.rotation) as Transform;
+			GunObject = Instantiate(WeaponList[CurrentWeapon].GunObject, GunAttachPoint.transform.position, GunAttachPoint.rotation);
 			GunObject.parent = GunAttachPoint;
 
 			if(WeaponList[CurrentWeapon].Attack.HasDamageHitbox){
@@ -94,7 +94,7 @@ public class WeaponSwitcher : Gun {
 		}
 		
 		if(wpn.GunObject != null){
-			GunObject = Instantiate(wpn.GunObject, GunAttachPoint.transform.position, GunAttachPoint.transform.rotation) as Transform;
+			GunObject = Instantiate(wpn.GunObject, GunAttachPoint.transform.position, GunAttachPoint.transform.rotation);
 			GunObject.parent = GunAttachPoint;
 			wpn.Attack.ShotPatterns[0].Source[0]  = GunObject.transform;
 		}
